@@ -1,4 +1,3 @@
-using iText.Typography.Shaper;
 
 namespace iText.Typography.Ordering.Indic {
     // A set of syllabic categories.
