@@ -253,7 +253,7 @@ namespace iText.Typography.Bidi {
             mirrorChars.Put(0x29fd, 0x29fc);
             mirrorChars.Put(0x2a2b, 0x2a2c);
             mirrorChars.Put(0x2a2c, 0x2a2b);
-            mirrorChars.Put(0x2a2d, 0x2a2c);
+            mirrorChars.Put(0x2a2d, 0x2a2e);
             mirrorChars.Put(0x2a2e, 0x2a2d);
             mirrorChars.Put(0x2a34, 0x2a35);
             mirrorChars.Put(0x2a35, 0x2a34);
