@@ -117,10 +117,19 @@ namespace iText.IO.Font.Otf {
             }
         }
 
+        /// <summary>The text of [start, end): runs with actual text give that text, other glyphs their chars.</summary>
         public String ToUnicodeString(int start, int end) {
             StringBuilder text = new StringBuilder();
-            for (int i = start; i < end; i++) {
-                text.Append(glyphs[i].GetChars());
+            ActualTextIterator iterator = new ActualTextIterator(this, start, end);
+            while (iterator.HasNext()) {
+                GlyphLinePart part = iterator.Next();
+                if (part.GetActualText() != null) {
+                    text.Append(part.GetActualText());
+                    continue;
+                }
+                for (int i = part.GetStart(); i < part.GetEnd(); i++) {
+                    text.Append(glyphs[i].GetChars());
+                }
             }
             return text.ToString();
         }
@@ -186,15 +195,8 @@ namespace iText.IO.Font.Otf {
             }
         }
 
-        /// <summary>The text of [start, end): runs with actual text give that text, other glyphs their chars.</summary>
         public override String ToString() {
-            StringBuilder text = new StringBuilder();
-            ActualTextIterator iterator = new ActualTextIterator(this);
-            while (iterator.HasNext()) {
-                GlyphLinePart part = iterator.Next();
-                text.Append(part.GetActualText() ?? ToUnicodeString(part.GetStart(), part.GetEnd()));
-            }
-            return text.ToString();
+            return ToUnicodeString(start, end);
         }
 
         public override bool Equals(Object obj) {
