@@ -97,6 +97,7 @@ namespace iText.Typography {
             Assert.True(applier.ApplyKerning(font, Line(font, "AV"), null, meta));
             Assert.Equal(3, events.Count);
             Assert.False(applier.ApplyOtfScript(font, Line(font, "abc"), UnicodeScript.LATIN, null, null, meta));
+            Assert.False(applier.ApplyOtfScript(font, Line(font, "123"), null, null, null, meta));
             Assert.False(applier.ApplyKerning(font, Line(font, "AB"), null, meta));
             Assert.Equal(3, events.Count);
         }

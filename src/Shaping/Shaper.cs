@@ -29,7 +29,7 @@ namespace iText.Typography.Shaping {
             // The returned tag is the one the font actually matched. The Indic path uses it to
             // choose between the old and newer rules.
             String otfScriptTag = font.ExtractFeatures(otfScriptTags, features);
-            IFeaturesConfig featuresConfig = configurator.GetFeatureConfig(script);
+            IFeaturesConfig featuresConfig = script == null ? null : configurator.GetFeatureConfig(script);
             if (featuresConfig != null) {
                 //If font-related properties of inherited style ared different then container-related properties, different script can be passed
                 //That's why applying features in given order may help.
