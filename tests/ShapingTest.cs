@@ -34,6 +34,16 @@ namespace iText.Typography {
         }
 
         [Fact]
+        public void ArabicLamAlefLigatesAcrossAMarkThatStaysAfterIt() {
+            TrueTypeFont font = Font("NotoSansArabic-Regular");
+            GlyphLine line = Line(font, "لَا");
+            Assert.True(Applier().ApplyOtfScript(font, line, UnicodeScript.ARABIC, null, null, null));
+            Assert.Equal(2, line.Size());
+            Assert.Equal("لا", line.Get(0).GetUnicodeString());
+            Assert.Equal(Code(font, "َ"), line.Get(1).GetCode());
+        }
+
+        [Fact]
         public void LatinMarksArePositionedByTheFontsMarkLookups() {
             TrueTypeFont font = Font("DejaVuSans.ttf");
             GlyphLine line = Line(font, "a\u0301");
@@ -97,7 +107,8 @@ namespace iText.Typography {
             TrueTypeFont font = Font("NotoSansMyanmar-Regular");
             GlyphLine line = Line(font, "ကြ");
             Assert.True(Applier().ApplyOtfScript(font, line, UnicodeScript.MYANMAR, null, null, null));
-            Assert.Equal(new[] { Code(font, "ြ"), Code(font, "က") }, Codes(line));
+            Assert.Equal("ြ", line.Get(0).GetUnicodeString());
+            Assert.Equal(Code(font, "က"), line.Get(1).GetCode());
             Assert.Equal("ကြ", line.ToString());
         }
 
@@ -128,6 +139,17 @@ namespace iText.Typography {
             Assert.Equal("้", line.Get(2).GetUnicodeString());
             Assert.Equal(Code(font, "า"), line.Get(3).GetCode());
             Assert.Equal("น้ำ", line.ToString());
+        }
+
+        [Fact]
+        public void ThaiToneMarkSitsOnItsBasePastABelowVowel() {
+            TrueTypeFont font = Font("NotoSerifThai-Regular");
+            GlyphLine alone = Line(font, "ป่");
+            Applier().ApplyOtfScript(font, alone, UnicodeScript.THAI, null, null, null);
+            GlyphLine pastVowel = Line(font, "ปู่");
+            Applier().ApplyOtfScript(font, pastVowel, UnicodeScript.THAI, null, null, null);
+            Assert.NotEqual(0, alone.Get(1).GetXPlacement());
+            Assert.Equal(alone.Get(1).GetXPlacement(), pastVowel.Get(2).GetXPlacement());
         }
 
         [Fact]

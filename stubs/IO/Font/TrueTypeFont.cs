@@ -2,8 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using System.Text;
 using iText.IO.Font.Otf;
 using Typography.OpenFont;
 using Glyph = iText.IO.Font.Otf.Glyph;
@@ -18,9 +16,9 @@ namespace iText.IO.Font {
 
         public TrueTypeFont(byte[] fontBytes) {
             typeface = new OpenFontReader().Read(new MemoryStream(fontBytes), 0, ReadFlags.Full);
+            FontData data = new FontData(fontBytes);
             // The package's GetKernDistance throws where the font has no kern table: look it up in the table directory.
-            hasKern = Enumerable.Range(0, fontBytes[4] << 8 | fontBytes[5])
-                .Any(i => Encoding.ASCII.GetString(fontBytes, 12 + 16 * i, 4) == "kern");
+            hasKern = data.Table("kern") >= 0;
             List<uint> codePoints = new List<uint>();
             typeface.CollectUnicode(codePoints);
             codePoints.Sort();
@@ -29,9 +27,11 @@ namespace iText.IO.Font {
             foreach (uint codePoint in codePoints) {
                 unicodes.TryAdd(typeface.GetGlyphIndex((int) codePoint), (int) codePoint);
             }
-            gdef = new OpenTypeGdefTableReader(typeface);
-            gsub = typeface.GSUBTable == null ? null : new GlyphSubstitutionTableReader(typeface, typeface.GSUBTable, unicodes);
-            gpos = typeface.GPOSTable == null ? null : new OpenTypeFontTableReader(typeface, typeface.GPOSTable, unicodes);
+            gdef = new OpenTypeGdefTableReader(typeface, data);
+            gsub = typeface.GSUBTable == null ? null
+                : new GlyphSubstitutionTableReader(typeface, typeface.GSUBTable, unicodes, data, gdef);
+            gpos = typeface.GPOSTable == null ? null
+                : new OpenTypeFontTableReader(typeface, typeface.GPOSTable, unicodes, data, gdef);
         }
 
         public override Glyph GetGlyph(int unicode) {

@@ -14,6 +14,10 @@ namespace iText.IO.Font.Otf {
         private short xAdvance;
         private short yAdvance;
         private short anchorDelta;
+        // Set by a ligature substitution: the ligature's id on it and on the marks it passed over, and on those marks
+        // the number of components before them. Mark-to-ligature positioning reads them; equality leaves them out.
+        internal int ligatureId;
+        internal int ligatureComponent;
 
         /// <summary>The chars come from unicode when it is valid, else they are null.</summary>
         public Glyph(int code, int width, int unicode) {
@@ -33,6 +37,8 @@ namespace iText.IO.Font.Otf {
             xAdvance = glyph.xAdvance;
             yAdvance = glyph.yAdvance;
             anchorDelta = glyph.anchorDelta;
+            ligatureId = glyph.ligatureId;
+            ligatureComponent = glyph.ligatureComponent;
         }
 
         public Glyph(Glyph glyph, int xAdvance, int yAdvance) : this(glyph) {

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Threading;
 
 namespace iText.IO.Font.Otf {
     public class GlyphLine {
@@ -11,6 +12,7 @@ namespace iText.IO.Font.Otf {
         private int start;
         private int end;
         private int idx;
+        private static int ligatureIds;
 
         public GlyphLine() : this(new List<Glyph>()) {
         }
@@ -135,20 +137,29 @@ namespace iText.IO.Font.Otf {
         }
 
         /// <summary>
-        /// At idx, the glyph there and the next rightPartLen glyphs become one glyph carrying their joined chars.
+        /// At idx, the glyph there and the next rightPartLen glyphs that the lookup flag does not pass over become one
+        /// glyph carrying their joined chars; the glyphs passed over stay, after it.
         /// </summary>
         public virtual void SubstituteManyToOne(OpenTypeFontTableReader tableReader, int lookupFlag, int rightPartLen,
             int substitutionGlyphIndex) {
-            StringBuilder chars = new StringBuilder();
-            for (int i = idx; i <= idx + rightPartLen; i++) {
-                chars.Append(glyphs[i].GetChars());
+            int ligatureId = Interlocked.Increment(ref ligatureIds);
+            StringBuilder chars = new StringBuilder().Append(glyphs[idx].GetChars());
+            List<int> components = new List<int>();
+            for (int i = idx + 1; components.Count < rightPartLen; i++) {
+                if (tableReader.gdef.IsSkip(glyphs[i].GetCode(), lookupFlag)) {
+                    glyphs[i].ligatureId = ligatureId;
+                    glyphs[i].ligatureComponent = components.Count + 1;
+                } else {
+                    chars.Append(glyphs[i].GetChars());
+                    components.Add(i);
+                }
             }
             glyphs[idx] = new Glyph(tableReader.GetGlyph(substitutionGlyphIndex),
-                chars.Length == 0 ? null : chars.ToString().ToCharArray());
-            for (int i = 0; i < rightPartLen; i++) {
-                glyphs.RemoveAt(idx + 1);
+                chars.Length == 0 ? null : chars.ToString().ToCharArray()) { ligatureId = ligatureId };
+            for (int i = components.Count - 1; i >= 0; i--) {
+                glyphs.RemoveAt(components[i]);
                 if (actualText != null) {
-                    actualText.RemoveAt(idx + 1);
+                    actualText.RemoveAt(components[i]);
                 }
             }
             end -= rightPartLen;

@@ -8,8 +8,8 @@ namespace iText.IO.Font.Otf {
     public class GlyphSubstitutionTableReader : OpenTypeFontTableReader {
         private readonly IList<FeatureRecord> featureRecords = new List<FeatureRecord>();
 
-        internal GlyphSubstitutionTableReader(Typeface typeface, GSUB table, IDictionary<int, int> unicodes)
-            : base(typeface, table, unicodes) {
+        internal GlyphSubstitutionTableReader(Typeface typeface, GSUB table, IDictionary<int, int> unicodes, FontData data,
+            OpenTypeGdefTableReader gdef) : base(typeface, table, unicodes, data, gdef) {
             foreach (FeatureList.FeatureTable feature in table.FeatureList.featureTables) {
                 featureRecords.Add(new FeatureRecord(feature.TagName, feature.LookupListIndices));
             }

@@ -1,4 +1,5 @@
-// Stand-in for the host layout library: a font's GSUB or GPOS table, read by Typography.OpenFont.
+// Stand-in for the host layout library: a font's GSUB or GPOS table, read by Typography.OpenFont; its lookups are
+// found in the font's bytes.
 using System;
 using System.Collections.Generic;
 using Typography.OpenFont;
@@ -9,11 +10,19 @@ namespace iText.IO.Font.Otf {
         internal readonly Typeface typeface;
         internal readonly GlyphShapingTableEntry table;
         private readonly IDictionary<int, int> unicodes;
+        internal readonly FontData data;
+        internal readonly OpenTypeGdefTableReader gdef;
+        private readonly int lookupList;
 
-        internal OpenTypeFontTableReader(Typeface typeface, GlyphShapingTableEntry table, IDictionary<int, int> unicodes) {
+        internal OpenTypeFontTableReader(Typeface typeface, GlyphShapingTableEntry table, IDictionary<int, int> unicodes,
+            FontData data, OpenTypeGdefTableReader gdef) {
             this.typeface = typeface;
             this.table = table;
             this.unicodes = unicodes;
+            this.data = data;
+            this.gdef = gdef;
+            int offset = data.Table(table is GSUB ? "GSUB" : "GPOS");
+            lookupList = offset + data.U16(offset + 8);
         }
 
         /// <summary>The glyph of the code with its advance width and the code point mapped to it (-1 where none).</summary>
@@ -21,6 +30,11 @@ namespace iText.IO.Font.Otf {
             int unicode;
             return new Glyph(glyphCode, typeface.GetAdvanceWidthFromGlyphIndex((ushort) glyphCode),
                 unicodes.TryGetValue(glyphCode, out unicode) ? unicode : -1);
+        }
+
+        /// <summary>The offset of the lookup in the font.</summary>
+        internal int GetLookupOffset(int index) {
+            return lookupList + data.U16(lookupList + 2 + 2 * index);
         }
 
         internal ScriptTable GetScript(String scriptTag) {
