@@ -84,7 +84,7 @@ namespace iText.IO.Font.Otf {
                 case 1:
                 case 2:
                 case 3: {
-                    Substitutions substitutions = new Substitutions(line, reader, flag);
+                    Substitutions substitutions = new Substitutions(line, reader);
                     ((GSUB) reader.table).LookupList[index].SubTables[subtable]
                         .DoSubstitutionAt(substitutions, pos, line.GetEnd() - pos);
                     return substitutions.next;
@@ -245,14 +245,12 @@ namespace iText.IO.Font.Otf {
         private sealed class Substitutions : IGlyphIndexList {
             private readonly GlyphLine line;
             private readonly OpenTypeFontTableReader reader;
-            private readonly int lookupFlag;
             // The position after the replacement, -1 until one is made.
             internal int next = -1;
 
-            internal Substitutions(GlyphLine line, OpenTypeFontTableReader reader, int lookupFlag) {
+            internal Substitutions(GlyphLine line, OpenTypeFontTableReader reader) {
                 this.line = line;
                 this.reader = reader;
-                this.lookupFlag = lookupFlag;
             }
 
             public int Count {
@@ -269,10 +267,9 @@ namespace iText.IO.Font.Otf {
                 next = index + 1;
             }
 
+            /// <summary>Ligatures are never handed to the package: Ligature applies them.</summary>
             public void Replace(int index, int removeLen, ushort code) {
-                line.SetIdx(index);
-                line.SubstituteManyToOne(reader, lookupFlag, removeLen - 1, code);
-                next = index + 1;
+                throw new NotSupportedException();
             }
 
             public void Replace(int index, ushort[] codes) {
