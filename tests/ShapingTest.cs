@@ -92,6 +92,20 @@ namespace iText.Typography {
         }
 
         [Fact]
+        public void KhmerSplitVowelIsDecomposedWhenTheFontHasNoPositioningTable() {
+            byte[] bytes = (byte[]) Applier().LoadShippedFonts()["NotoSerifKhmer-Regular"].Clone();
+            // Renaming the GPOS entry of the table directory leaves a font with GSUB alone.
+            bytes[System.Text.Encoding.Latin1.GetString(bytes, 0, 512).IndexOf("GPOS")] = (byte) 'X';
+            TrueTypeFont font = new TrueTypeFont(bytes);
+            Assert.Null(font.GetGposTable());
+            GlyphLine line = Line(font, "កើ");
+            Assert.True(Applier().ApplyOtfScript(font, line, UnicodeScript.KHMER, null, null, null));
+            Assert.Equal(3, line.Size());
+            Assert.Equal(new[] { Code(font, "\u17C1"), Code(font, "ក") }, Codes(line)[..2]);
+            Assert.Equal("កើ", line.ToString());
+        }
+
+        [Fact]
         public void HebrewMarksArePositionedOnly() {
             TrueTypeFont font = Font("NotoSerifHebrew-Regular");
             GlyphLine line = Line(font, "שָׁ");

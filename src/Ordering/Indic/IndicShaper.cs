@@ -745,10 +745,10 @@ namespace iText.Typography.Ordering.Indic {
         }
 
         private static void SubstituteIfPossible(GlyphLine glyphLine, int idx, FontProgram font, int[] substGlyphUnicodes) {
-            // Substitution needs the GPOS table of a TrueType font; without it the glyph is left
+            // Substitution needs the GSUB table of a TrueType font; without it the glyph is left
             // as is.
-            OpenTypeFontTableReader gposTable = font is TrueTypeFont ? ((TrueTypeFont) font).GetGposTable() : null;
-            if (gposTable == null) {
+            OpenTypeFontTableReader gsubTable = font is TrueTypeFont ? ((TrueTypeFont) font).GetGsubTable() : null;
+            if (gsubTable == null) {
                 return;
             }
             int[] substGlyphCodes = new int[substGlyphUnicodes.Length];
@@ -763,7 +763,7 @@ namespace iText.Typography.Ordering.Indic {
             }
             glyphLine.SetIdx(idx);
             Glyph initialGlyph = glyphLine.Get(idx);
-            glyphLine.SubstituteOneToMany(gposTable, substGlyphCodes);
+            glyphLine.SubstituteOneToMany(gsubTable, substGlyphCodes);
             // The replacement glyphs carry the original character as actual text so extracted text
             // stays unchanged.
             glyphLine.SetActualText(idx, glyphLine.GetIdx() + 1, initialGlyph.GetUnicodeString());
