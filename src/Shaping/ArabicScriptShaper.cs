@@ -170,8 +170,8 @@ namespace iText.Typography.Shaping {
             for (int i = 0; i < glyphLine.Size(); i++) {
                 Glyph glyph = glyphLine.Get(i);
                 bool isMark = gdefTableReader.GetGlyphClassTable().IsMarkOtfClass(glyph.GetCode());
-                // The look-ahead stops at the line's end marker, not at its size.
-                bool nextIsMark = i + 1 < glyphLine.GetEnd() && gdefTableReader.GetGlyphClassTable().IsMarkOtfClass(glyphLine
+                // The look-ahead stops at the line's size, like the loop itself.
+                bool nextIsMark = i + 1 < glyphLine.Size() && gdefTableReader.GetGlyphClassTable().IsMarkOtfClass(glyphLine
                     .Get(i + 1).GetCode());
                 bool isArabic = IsArabic(glyph, isMark);
                 if (previousCanBeMedial) {
