@@ -33,14 +33,13 @@ namespace iText.Typography.Shaping {
             if (featuresConfig != null) {
                 //If font-related properties of inherited style ared different then container-related properties, different script can be passed
                 //That's why applying features in given order may help.
-                bool changed = Feature.ApplyFeaturesInOrder(glyphLine, features, featuresConfig.ListFeatures(), false);
-                return changed;
+                return Feature.ApplyFeaturesInOrder(glyphLine, features, featuresConfig.ListFeatures(), false);
             }
-            bool changed_1 = false;
+            bool changed = false;
             if (script != null) {
                 switch (script) {
                     case UnicodeScript.ARABIC: {
-                        changed_1 = ArabicScriptShaper.ApplyArabicScript(font, glyphLine, features);
+                        changed = ArabicScriptShaper.ApplyArabicScript(font, glyphLine, features);
                         break;
                     }
 
@@ -54,7 +53,7 @@ namespace iText.Typography.Shaping {
                         // These scripts get only mark and mkmk positioning; no substitution
                         // features are applied here.
                         List<String> mark = new List<String>(JavaUtil.ArraysAsList("mark", "mkmk"));
-                        changed_1 = Feature.ApplyFeaturesInOrder(glyphLine, features, mark, true);
+                        changed = Feature.ApplyFeaturesInOrder(glyphLine, features, mark, true);
                         break;
                     }
 
@@ -69,12 +68,12 @@ namespace iText.Typography.Shaping {
                     case UnicodeScript.MALAYALAM:
                     case UnicodeScript.SINHALA:
                     case UnicodeScript.KHMER: {
-                        changed_1 = IndicScriptShaper.ApplyIndicScript(font, glyphLine, script, otfScriptTag, features);
+                        changed = IndicScriptShaper.ApplyIndicScript(font, glyphLine, script, otfScriptTag, features);
                         break;
                     }
 
                     case UnicodeScript.HEBREW: {
-                        changed_1 = Feature.ApplyFeaturesInOrder(glyphLine, features, JavaCollectionsUtil.SingletonList("mark"), 
+                        changed = Feature.ApplyFeaturesInOrder(glyphLine, features, JavaCollectionsUtil.SingletonList("mark"), 
                             true);
                         break;
                     }
@@ -88,22 +87,22 @@ namespace iText.Typography.Shaping {
                             font.ExtractFeatures(JavaCollectionsUtil.SingletonList("mymr"), features);
                             isMymr = true;
                         }
-                        changed_1 = MyanmarScriptShaper.ApplyMyanmarScript(glyphLine, features, isMymr, font);
+                        changed = MyanmarScriptShaper.ApplyMyanmarScript(glyphLine, features, isMymr, font);
                         break;
                     }
 
                     case UnicodeScript.THAI: {
-                        changed_1 = ThaiScriptShaper.ApplyThaiScript(font, glyphLine, features);
+                        changed = ThaiScriptShaper.ApplyThaiScript(font, glyphLine, features);
                         break;
                     }
 
                     case UnicodeScript.TIBETAN: {
-                        changed_1 = TibetanScriptShaper.ApplyTibetanScript(glyphLine, features);
+                        changed = TibetanScriptShaper.ApplyTibetanScript(glyphLine, features);
                         break;
                     }
                 }
             }
-            return changed_1;
+            return changed;
         }
 
         internal static ICollection<UnicodeScript> GetSupportedScripts() {
