@@ -29,7 +29,7 @@ namespace iText.Typography.Clustering {
             StringBuilder clusterBuilder = new StringBuilder();
             ActualTextIterator actualTextIterator = new ActualTextIterator(originalGlyphLine, originalGlyphLine.GetStart
                 (), originalGlyphLine.GetEnd());
-            IDictionary<int, GlyphLine.GlyphLinePart> actualNameReplacements = new Dictionary<int, GlyphLine.GlyphLinePart
+            IDictionary<int, GlyphLine.GlyphLinePart> actualTextReplacements = new Dictionary<int, GlyphLine.GlyphLinePart
                 >();
             while (actualTextIterator.HasNext()) {
                 GlyphLine.GlyphLinePart glyphLinePart = actualTextIterator.Next();
@@ -46,25 +46,25 @@ namespace iText.Typography.Clustering {
                 if (glyphLinePart.GetActualText() != null) {
                     // Keyed by absolute glyph index, matching the indices used in the cluster
                     // loop.
-                    actualNameReplacements.Put(glyphLinePart.GetStart(), glyphLinePart);
+                    actualTextReplacements.Put(glyphLinePart.GetStart(), glyphLinePart);
                 }
             }
             // After that we format our string to match a cluster pattern from clusterCreation for our language
             // tranfrom.
             String syllables = clusterBuilder.ToString();
-            Matcher matchSen = Matcher.Match(StringUtil.RegexCompile(clusterCreation.GetSyllableRegex()), syllables);
+            Matcher matcher = Matcher.Match(StringUtil.RegexCompile(clusterCreation.GetSyllableRegex()), syllables);
             // After that, we loop through all matches of pattern creating for every match a cluster which consists
             // of corresponding glyphs with all needed subtags.
             IList<TypographyCluster> clusters = new List<TypographyCluster>();
-            while (matchSen.Find()) {
+            while (matcher.Find()) {
                 // Empty matches are skipped so they do not produce empty clusters.
-                if (matchSen.Start() != matchSen.End()) {
+                if (matcher.Start() != matcher.End()) {
                     StringBuilder actualTextBuilder = new StringBuilder();
                     // The loop stops as soon as actualTextBuilder becomes null.
-                    for (int i = originalGlyphLine.GetStart() + matchSen.Start(); i < originalGlyphLine.GetStart() + matchSen.
+                    for (int i = originalGlyphLine.GetStart() + matcher.Start(); i < originalGlyphLine.GetStart() + matcher.
                         End() && actualTextBuilder != null; i++) {
-                        if (actualNameReplacements.Get(i) != null) {
-                            GlyphLine.GlyphLinePart glyphLinePart = actualNameReplacements.Get(i);
+                        if (actualTextReplacements.Get(i) != null) {
+                            GlyphLine.GlyphLinePart glyphLinePart = actualTextReplacements.Get(i);
                             actualTextBuilder.Append(glyphLinePart.GetActualText());
                             // Skips the rest of the actual-text part; with the loop's i++ the next
                             // index is the part's end.
@@ -84,13 +84,13 @@ namespace iText.Typography.Clustering {
                     }
                     // SubList uses relative offsets, while the cluster bounds are absolute indices
                     // in the original line.
-                    TypographyCluster cluster = clusterCreation.CreateCluster(typographyGlyphs.SubList(matchSen.Start(), matchSen
-                        .End()), originalGlyphLine.GetStart() + matchSen.Start(), originalGlyphLine.GetStart() + matchSen.End(
+                    TypographyCluster cluster = clusterCreation.CreateCluster(typographyGlyphs.SubList(matcher.Start(), matcher
+                        .End()), originalGlyphLine.GetStart() + matcher.Start(), originalGlyphLine.GetStart() + matcher.End(
                         ), actualTextBuilder != null ? actualTextBuilder.ToString() : null);
                     // Indic clusters record the Unicode of the glyph just before them; the first
                     // cluster has none.
-                    if (matchSen.Start() != 0 && cluster is IndicCluster) {
-                        ((IndicCluster)cluster).SetPreviousGlyphUnicode(typographyGlyphs[matchSen.Start() - 1].GetUnicode());
+                    if (matcher.Start() != 0 && cluster is IndicCluster) {
+                        ((IndicCluster)cluster).SetPreviousGlyphUnicode(typographyGlyphs[matcher.Start() - 1].GetUnicode());
                     }
                     clusters.Add(cluster);
                 }

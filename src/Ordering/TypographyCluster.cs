@@ -182,7 +182,7 @@ namespace iText.Typography.Ordering {
 
                 // Where this cluster starts in the output. Actual-text ranges inside the cluster
                 // are shifted by it.
-                int bindNewStart = replacingRange.Size();
+                int clusterNewStart = replacingRange.Size();
                 for (int j = 0; j < cluster.Size(); j++) {
                     replacingRange.Add(cluster.Get(j));
                 }
@@ -190,15 +190,15 @@ namespace iText.Typography.Ordering {
                 // Either one actual text spans the whole cluster, or each part's own actual text
                 // is carried over.
                 if (useClustersActualText) {
-                    replacingRange.SetActualText(bindNewStart, replacingRange.Size(), cluster.GetClusterActualText());
+                    replacingRange.SetActualText(clusterNewStart, replacingRange.Size(), cluster.GetClusterActualText());
                 }
                 else {
-                    var it = new ActualTextIterator((GlyphLine) cluster);
+                    var it = new ActualTextIterator(cluster);
                     GlyphLine.GlyphLinePart elem = null;
                     while (it.HasNext()) {
                         elem = it.Next();
                         if (elem.GetActualText() != null) {
-                            replacingRange.SetActualText(bindNewStart + elem.GetStart(), bindNewStart +
+                            replacingRange.SetActualText(clusterNewStart + elem.GetStart(), clusterNewStart +
                                                                                          elem.GetEnd(),
                                 elem.GetActualText());
                         }
