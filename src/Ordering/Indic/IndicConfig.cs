@@ -1,5 +1,10 @@
 using System;
 using iText.Commons.Utils;
+using static iText.Typography.Ordering.Indic.BasePosition;
+using static iText.Typography.Ordering.Indic.BlwfMode;
+using static iText.Typography.Ordering.PrefLen;
+using static iText.Typography.Ordering.RephMode;
+using static iText.Typography.Ordering.RephPosition;
 
 namespace iText.Typography.Ordering.Indic
 {
@@ -12,7 +17,7 @@ namespace iText.Typography.Ordering.Indic
         public class DevanagariConfig : IndicConfig
         {
             public DevanagariConfig()
-                : base(true, 0x94D, 2, 10, 0, 0, 2)
+                : base(true, 0x94D, BASE_POS_LAST, REPH_POS_BEFORE_POST, REPH_MODE_IMPLICIT, BLWF_MODE_PRE_AND_POST, PREF_LEN_2)
             {
             }
         }
@@ -20,7 +25,7 @@ namespace iText.Typography.Ordering.Indic
         public class TamilConfig : IndicConfig
         {
             public TamilConfig()
-                : base(true, 0xbcd, 2, 12, 0, 0, 2)
+                : base(true, 0xbcd, BASE_POS_LAST, REPH_POS_AFTER_POST, REPH_MODE_IMPLICIT, BLWF_MODE_PRE_AND_POST, PREF_LEN_2)
             {
             }
         }
@@ -28,7 +33,7 @@ namespace iText.Typography.Ordering.Indic
         public class GurmukhiConfig : IndicConfig
         {
             public GurmukhiConfig()
-                : base(true, 0xa4d, 2, 7, 0, 0, 2)
+                : base(true, 0xa4d, BASE_POS_LAST, REPH_POS_BEFORE_SUB, REPH_MODE_IMPLICIT, BLWF_MODE_PRE_AND_POST, PREF_LEN_2)
             {
             }
         }
@@ -36,7 +41,7 @@ namespace iText.Typography.Ordering.Indic
         public class KannadaConfig : IndicConfig
         {
             public KannadaConfig()
-                : base(true, 0xccd, 2, 12, 0, 1, 2)
+                : base(true, 0xccd, BASE_POS_LAST, REPH_POS_AFTER_POST, REPH_MODE_IMPLICIT, BLWF_MODE_POST_ONLY, PREF_LEN_2)
             {
             }
         }
@@ -44,7 +49,7 @@ namespace iText.Typography.Ordering.Indic
         public class OdiaConfig : IndicConfig
         {
             public OdiaConfig()
-                : base(true, 0xb4d, 2, 5, 0, 0, 2)
+                : base(true, 0xb4d, BASE_POS_LAST, REPH_POS_AFTER_MAIN, REPH_MODE_IMPLICIT, BLWF_MODE_PRE_AND_POST, PREF_LEN_2)
             {
             }
         }
@@ -52,7 +57,7 @@ namespace iText.Typography.Ordering.Indic
         public class BengaliConfig : IndicConfig
         {
             public BengaliConfig()
-                : base(true, 0x9CD, 2, 9, 0, 0, 2)
+                : base(true, 0x9CD, BASE_POS_LAST, REPH_POS_AFTER_SUB, REPH_MODE_IMPLICIT, BLWF_MODE_PRE_AND_POST, PREF_LEN_2)
             {
             }
         }
@@ -60,7 +65,7 @@ namespace iText.Typography.Ordering.Indic
         public class MalayalamConfig : IndicConfig
         {
             public MalayalamConfig()
-                : base(true, 0xd4d, 2, 5, 3, 0, 2)
+                : base(true, 0xd4d, BASE_POS_LAST, REPH_POS_AFTER_MAIN, REPH_MODE_LOG_REPHA, BLWF_MODE_PRE_AND_POST, PREF_LEN_2)
             {
             }
         }
@@ -68,7 +73,7 @@ namespace iText.Typography.Ordering.Indic
         public class SinhalaConfig : IndicConfig
         {
             public SinhalaConfig()
-                : base(false, 0xdca, 1, 12, 1, 0, 2)
+                : base(false, 0xdca, BASE_POS_LAST_SINHALA, REPH_POS_AFTER_POST, REPH_MODE_EXPLICIT, BLWF_MODE_PRE_AND_POST, PREF_LEN_2)
             {
             }
         }
@@ -76,7 +81,7 @@ namespace iText.Typography.Ordering.Indic
         public class TeluguConfig : IndicConfig
         {
             public TeluguConfig()
-                : base(true, 0xC4D, 2, 12, 1, 1, 2)
+                : base(true, 0xC4D, BASE_POS_LAST, REPH_POS_AFTER_POST, REPH_MODE_EXPLICIT, BLWF_MODE_POST_ONLY, PREF_LEN_2)
             {
             }
         }
@@ -84,7 +89,7 @@ namespace iText.Typography.Ordering.Indic
         public class GujaratiConfig : IndicConfig
         {
             public GujaratiConfig()
-                : base(true, 0xacd, 2, 10, 0, 0, 2)
+                : base(true, 0xacd, BASE_POS_LAST, REPH_POS_BEFORE_POST, REPH_MODE_IMPLICIT, BLWF_MODE_PRE_AND_POST, PREF_LEN_2)
             {
             }
         }
@@ -92,10 +97,10 @@ namespace iText.Typography.Ordering.Indic
         public class KhmerConfig : IndicConfig
         {
             /// <summary>
-            /// Khmer is the only script here with basePosition 0 and rephPosition 1.
+            /// Khmer is the only script here with BASE_POS_FIRST and REPH_POS_DONT_CARE.
             /// </summary>
             public KhmerConfig()
-                : base(false, 0x17D2, 0, 1, 2, 0, 2)
+                : base(false, 0x17D2, BASE_POS_FIRST, REPH_POS_DONT_CARE, REPH_MODE_VIS_REPHA, BLWF_MODE_PRE_AND_POST, PREF_LEN_2)
             {
             }
         }

@@ -14,13 +14,14 @@ namespace iText.Typography.Ordering.Indic {
         /// Each mask ORs single-bit flags, so a category belongs to a mask when its bit is set;
         /// MEDIAL_FLAGS is folded into CONSONANT_FLAGS too.
         /// </summary>
-        public static readonly long MEDIAL_FLAGS = Flag(17) | Flag(31);
+        public static readonly long MEDIAL_FLAGS = Flag(IndicCategory.OT_CM) | Flag(IndicCategory.OT_CM2);
 
-        public static readonly long CONSONANT_FLAGS = Flag(1) | Flag(16) | MEDIAL_FLAGS | Flag(2) | Flag(11) | Flag(12);
+        public static readonly long CONSONANT_FLAGS = Flag(IndicCategory.OT_C) | Flag(IndicCategory.OT_Ra) | MEDIAL_FLAGS
+            | Flag(IndicCategory.OT_V) | Flag(IndicCategory.OT_PLACEHOLDER) | Flag(IndicCategory.OT_DOTTEDCIRCLE);
 
-        public static readonly long JOINER_FLAGS = Flag(6) | Flag(5);
+        public static readonly long JOINER_FLAGS = Flag(IndicCategory.OT_ZWJ) | Flag(IndicCategory.OT_ZWNJ);
 
-        public static readonly long HALANT_OR_COENG_FLAGS = Flag(4) | Flag(14);
+        public static readonly long HALANT_OR_COENG_FLAGS = Flag(IndicCategory.OT_H) | Flag(IndicCategory.OT_Coeng);
 
         public static bool InRange(int u, int lo, int hi) {
             return (u >= lo) && (u <= hi);
