@@ -5,6 +5,14 @@ using iText.Commons.Internal.Runtime;
 using iText.Commons.Utils;
 using iText.IO.Font;
 using iText.IO.Font.Otf;
+using static iText.Typography.Ordering.Indic.BasePosition;
+using static iText.Typography.Ordering.Indic.BlwfMode;
+using static iText.Typography.Ordering.Indic.IndicCategory;
+using static iText.Typography.Ordering.Indic.IndicFeatures;
+using static iText.Typography.Ordering.Indic.IndicPosition;
+using static iText.Typography.Ordering.PrefLen;
+using static iText.Typography.Ordering.RephMode;
+using static iText.Typography.Ordering.RephPosition;
 
 namespace iText.Typography.Ordering.Indic {
     /// <summary>This class execute all bits for indic ordering and contains all static methods that are required dureing shaping processing.
@@ -18,25 +26,25 @@ namespace iText.Typography.Ordering.Indic {
             IList<Glyph> testlist = JavaUtil.ArraysAsList(virama, consonant, virama);
 
             // Probes the font with virama-consonant-virama and its consonant-virama tail: a blwf
-            // match gives a below-base position (8), pstf or pref gives post-base (11), otherwise
-            // the consonant stays a base candidate (4).
+            // match gives a below-base position (POS_BELOW_C), pstf or pref gives post-base (POS_POST_C), otherwise
+            // the consonant stays a base candidate (POS_BASE_C).
             if (WouldSubstitute(blwf, testlist, 2) || WouldSubstitute(blwf, CommonsRuntime.SubList(testlist, 1, testlist.Count), 2)) {
-                return 8;
+                return POS_BELOW_C;
             }
 
             if (WouldSubstitute(pstf, testlist, 2) || WouldSubstitute(pstf, CommonsRuntime.SubList(testlist, 1, testlist.Count), 2)) {
-                return 11;
+                return POS_POST_C;
             }
 
             int preflen = config.GetPrefLen();
             // The pref probe depends on pref length: length 2 checks the two-glyph forms, length 1
             // checks the consonant alone.
-            if ((preflen == 2 && (WouldSubstitute(pref, testlist, 2)
+            if ((preflen == PREF_LEN_2 && (WouldSubstitute(pref, testlist, 2)
                                   || WouldSubstitute(pref, CommonsRuntime.SubList(testlist, 1, testlist.Count), 2)))
-                || (preflen == 1 && WouldSubstitute(pref, CommonsRuntime.SubList(testlist, 1, testlist.Count), 1))) {
-                return 11;
+                || (preflen == PREF_LEN_1 && WouldSubstitute(pref, CommonsRuntime.SubList(testlist, 1, testlist.Count), 1))) {
+                return POS_POST_C;
             }
-            return 4;
+            return POS_BASE_C;
         }
 
         private static bool WouldSubstitute(IList<OpenTableLookup> feature, IList<Glyph> glyphs, int glyphCount) {
@@ -119,53 +127,53 @@ namespace iText.Typography.Ordering.Indic {
             int pos = type >> 8;
             if (IndicUtil.InRanges(u, 2385, 2386, 7376, 7378, 7380, 7393) || u ==
                 7412) {
-                cat = 10;
+                cat = OT_A;
             }
             else if (IndicUtil.InRange(u, 2387, 2388)) {
-                cat = 8;
+                cat = OT_SM;
             } else if (IndicUtil.InRanges(u, 2674, 2675, 7413, 7414)) {
-                cat = 1;
+                cat = OT_C;
             } else if (IndicUtil.InRange(u, 7394, 7400)) {
-                cat = 10;
+                cat = OT_A;
             } else if (u == 7405) {
-                cat = 10;
+                cat = OT_A;
             } else if (IndicUtil.InRanges(u, 43250, 43255, 7401, 7404, 7406, 7409)) {
-                cat = 18;
+                cat = OT_Symbol;
             } else if (IndicUtil.InRange(u, 6093, 6097) || u == 6091 || u == 6099 ||
                        u == 6109) {
-                cat = 7;
-                pos = 6;
+                cat = OT_M;
+                pos = POS_ABOVE_C;
             } else if (u == 6086) {
-                cat = 3;
+                cat = OT_N;
             } else if (u == 6098) {
-                cat = 14;
+                cat = OT_Coeng;
             } else if (IndicUtil.InRange(u, 8208, 8209)) {
-                cat = 11;
+                cat = OT_PLACEHOLDER;
             } else if (u == 9676) {
-                cat = 12;
+                cat = OT_DOTTEDCIRCLE;
             } else if (u == 43394) {
-                cat = 8;
+                cat = OT_SM;
             } else if (u == 43454) {
-                cat = 31;
+                cat = OT_CM2;
             } else if (u == 43453) {
-                cat = 7;
-                pos = 11;
+                cat = OT_M;
+                pos = POS_POST_C;
             }
-            // Every consonant starts as a base candidate at position 4; Ra gets its own category
-            // 16 for reph handling.
+            // Every consonant starts as a base candidate at POS_BASE_C; Ra gets its own category
+            // OT_Ra for reph handling.
             if ((IndicUtil.Flag(cat) & IndicUtil.CONSONANT_FLAGS) != 0) {
-                pos = 4;
+                pos = POS_BASE_C;
                 if (IndicUtil.IsRa(u)) {
-                    cat = 16;
+                    cat = OT_Ra;
                 }
-            } else if (cat == 7) {
+            } else if (cat == OT_M) {
                 pos = IndicPosition.MatraPosition(u, pos);
-            } else if ((IndicUtil.Flag(cat) & (IndicUtil.Flag(8) | IndicUtil.Flag(9) | IndicUtil.Flag(10) | IndicUtil.Flag(18))) != 0) {
-                pos = 14;
+            } else if ((IndicUtil.Flag(cat) & (IndicUtil.Flag(OT_SM) | IndicUtil.Flag(OT_VD) | IndicUtil.Flag(OT_A) | IndicUtil.Flag(OT_Symbol))) != 0) {
+                pos = POS_SMVD;
             }
-            // This code point always ends at position 7, overriding any earlier category result.
+            // This code point always ends at POS_BEFORE_SUB, overriding any earlier category result.
             if (u == 2817) {
-                pos = 7;
+                pos = POS_BEFORE_SUB;
             }
 
             glyph.category = cat;
@@ -176,8 +184,8 @@ namespace iText.Typography.Ordering.Indic {
             IndicConfig indicConfig,
             IList<OpenTableLookup> blwf,
             IList<OpenTableLookup> pstf, IList<OpenTableLookup> pref) {
-            // Positions are refined from the font only for the last-consonant base mode (2).
-            if (indicConfig.GetBasePosition() != 2) {
+            // Positions are refined from the font only for the last-consonant base mode (BASE_POS_LAST).
+            if (indicConfig.GetBasePosition() != BASE_POS_LAST) {
                 return;
             }
 
@@ -186,7 +194,7 @@ namespace iText.Typography.Ordering.Indic {
             // Without a virama glyph the font cannot be probed, so the default positions stay.
             if (virama != null) {
                 for (int i = 0; i < cluster.Size(); i++) {
-                    if (((IndicCluster.IndicGlyph)cluster.Get(i)).position == 4) {
+                    if (((IndicCluster.IndicGlyph)cluster.Get(i)).position == POS_BASE_C) {
                         var glyph = cluster.Get(i);
                         ((IndicCluster.IndicGlyph)cluster.Get(i)).position = IndicShaper.ConsonantPositionFromFace(glyph, virama, indicConfig, blwf,
                             pstf, pref);
@@ -201,17 +209,17 @@ namespace iText.Typography.Ordering.Indic {
             int end = cluster.Size();
             int base_pos = end;
             bool has_reph = false;
-            // A reph is tried only when the reph position is not 1 and the cluster has at least
-            // three glyphs; mode 0 requires that the third glyph is not a joiner, mode 1 requires
-            // that it is a joiner of category 6.
-            if (config.GetRephPosition() != 1 && cluster.Size() >= 3
-                && (config.GetRephMode() == 0 && !IndicUtil.IsJoiner(cluster.Get(start + 2), ((IndicCluster.IndicGlyph)cluster.Get(start + 2)).category) ||
-                    config.GetRephMode() == 1 && ((IndicCluster.IndicGlyph)cluster.Get(start + 2)).category == 6)) {
-                IList<Glyph> reph = JavaUtil.ArraysAsList(cluster.Get(0), cluster.Get(1), (config.GetRephMode() == 1) ? cluster.Get(2) : null
+            // A reph is tried only when the reph position is not REPH_POS_DONT_CARE and the cluster has at least
+            // three glyphs; implicit mode requires that the third glyph is not a joiner, explicit mode requires
+            // that it is a joiner of category OT_ZWJ.
+            if (config.GetRephPosition() != REPH_POS_DONT_CARE && cluster.Size() >= 3
+                && (config.GetRephMode() == REPH_MODE_IMPLICIT && !IndicUtil.IsJoiner(cluster.Get(start + 2), ((IndicCluster.IndicGlyph)cluster.Get(start + 2)).category) ||
+                    config.GetRephMode() == REPH_MODE_EXPLICIT && ((IndicCluster.IndicGlyph)cluster.Get(start + 2)).category == OT_ZWJ)) {
+                IList<Glyph> reph = JavaUtil.ArraysAsList(cluster.Get(0), cluster.Get(1), (config.GetRephMode() == REPH_MODE_EXPLICIT) ? cluster.Get(2) : null
                 );
                 // Ra plus halant forms a reph only when the font's rphf lookups would substitute
-                // them; mode 1 also tries the three-glyph form with the joiner.
-                if (WouldSubstitute(rphf, reph, 2) || (config.GetRephMode() == 1 && WouldSubstitute(rphf, reph, 3))) {
+                // them; explicit mode also tries the three-glyph form with the joiner.
+                if (WouldSubstitute(rphf, reph, 2) || (config.GetRephMode() == REPH_MODE_EXPLICIT && WouldSubstitute(rphf, reph, 3))) {
                     start += 2;
                     while (start < end && IndicUtil.IsJoiner(cluster.Get(start), ((IndicCluster.IndicGlyph)cluster.Get(start)).category)) {
                         start++;
@@ -219,7 +227,7 @@ namespace iText.Typography.Ordering.Indic {
                     base_pos = limit;
                     has_reph = true;
                 }
-            } else if (config.GetRephMode() == 3 && ((IndicCluster.IndicGlyph)cluster.Get(start)).category == 15) {
+            } else if (config.GetRephMode() == REPH_MODE_LOG_REPHA && ((IndicCluster.IndicGlyph)cluster.Get(start)).category == OT_Repha) {
                 start++;
                 while (start < end && IndicUtil.IsJoiner(cluster.Get(start), ((IndicCluster.IndicGlyph)cluster.Get(start)).category)) {
                     start++;
@@ -234,22 +242,22 @@ namespace iText.Typography.Ordering.Indic {
                 bool seen_below;
 
                 switch (config.GetBasePosition()) {
-                    case 2: {
+                    case BASE_POS_LAST: {
                         base_pos_temp = end;
                         seen_below = false;
                         do {
                             base_pos_temp--;
                             if (IndicUtil.IsConsonant(cluster.Get(base_pos_temp), ((IndicCluster.IndicGlyph)cluster.Get(base_pos_temp)).category)) {
                                 // Scanning from the end, the base is the last consonant that is
-                                // neither below-base (8) nor post-base (11); a post-base consonant
+                                // neither below-base (POS_BELOW_C) nor post-base (POS_POST_C); a post-base consonant
                                 // is accepted once a below-base one has been passed, so below
                                 // forms can not follow post forms.
-                                if (((IndicCluster.IndicGlyph)cluster.Get(base_pos_temp)).position != 8 && (((IndicCluster.IndicGlyph)cluster.Get(base_pos_temp)).position != 11 || seen_below)) {
+                                if (((IndicCluster.IndicGlyph)cluster.Get(base_pos_temp)).position != POS_BELOW_C && (((IndicCluster.IndicGlyph)cluster.Get(base_pos_temp)).position != POS_POST_C || seen_below)) {
                                     base_pos = base_pos_temp;
                                     break;
                                 }
 
-                                if (((IndicCluster.IndicGlyph)cluster.Get(base_pos_temp)).position == 8) {
+                                if (((IndicCluster.IndicGlyph)cluster.Get(base_pos_temp)).position == POS_BELOW_C) {
                                     seen_below = true;
                                 }
                                 base_pos = base_pos_temp;
@@ -257,7 +265,7 @@ namespace iText.Typography.Ordering.Indic {
                             else {
                                 // A halant followed by a joiner ends the scan so that the
                                 // consonant before it stays a half form.
-                                if (limit < base_pos_temp && ((IndicCluster.IndicGlyph)cluster.Get(base_pos_temp)).category == 6 && ((IndicCluster.IndicGlyph)cluster.Get(base_pos_temp - 1)).category == 4) {
+                                if (limit < base_pos_temp && ((IndicCluster.IndicGlyph)cluster.Get(base_pos_temp)).category == OT_ZWJ && ((IndicCluster.IndicGlyph)cluster.Get(base_pos_temp - 1)).category == OT_H) {
                                     break;
                                 }
                             }
@@ -265,7 +273,7 @@ namespace iText.Typography.Ordering.Indic {
                         break;
                     }
 
-                    case 1: {
+                    case BASE_POS_LAST_SINHALA: {
                         if (!has_reph) {
                             base_pos = start;
                         }
@@ -273,7 +281,7 @@ namespace iText.Typography.Ordering.Indic {
                             if (IndicUtil.IsConsonant(cluster.Get(base_pos_temp), ((IndicCluster.IndicGlyph)cluster.Get(base_pos_temp)).category)) {
                                 // For a first-consonant base, a consonant preceded by a joiner
                                 // ends the search, keeping the base before it.
-                                if (start < base_pos_temp && ((IndicCluster.IndicGlyph)cluster.Get(base_pos_temp - 1)).category == 6) {
+                                if (start < base_pos_temp && ((IndicCluster.IndicGlyph)cluster.Get(base_pos_temp - 1)).category == OT_ZWJ) {
                                     break;
                                 }
 
@@ -282,17 +290,17 @@ namespace iText.Typography.Ordering.Indic {
                         }
                         for (base_pos_temp = base_pos + 1; base_pos_temp < end; base_pos_temp++) {
                             if (IndicUtil.IsConsonant(cluster.Get(base_pos_temp), ((IndicCluster.IndicGlyph)cluster.Get(base_pos_temp)).category)) {
-                                ((IndicCluster.IndicGlyph)cluster.Get(base_pos_temp)).position = 8;
+                                ((IndicCluster.IndicGlyph)cluster.Get(base_pos_temp)).position = POS_BELOW_C;
                             }
                         }
                         break;
                     }
 
-                    case 0: {
+                    case BASE_POS_FIRST: {
                         base_pos = limit;
                         for (base_pos_temp = base_pos + 1; base_pos_temp < end; base_pos_temp++) {
                             if (IndicUtil.IsConsonant(cluster.Get(base_pos_temp), ((IndicCluster.IndicGlyph)cluster.Get(base_pos_temp)).category)) {
-                                ((IndicCluster.IndicGlyph)cluster.Get(base_pos_temp)).position = 8;
+                                ((IndicCluster.IndicGlyph)cluster.Get(base_pos_temp)).position = POS_BELOW_C;
                             }
                         }
                         break;
@@ -311,20 +319,20 @@ namespace iText.Typography.Ordering.Indic {
             }
 
             for (int i = limit; i < base_pos; i++) {
-                ((IndicCluster.IndicGlyph)cluster.Get(i)).position = Math.Min(3, ((IndicCluster.IndicGlyph)cluster.Get(i)).position);
+                ((IndicCluster.IndicGlyph)cluster.Get(i)).position = Math.Min(POS_PRE_C, ((IndicCluster.IndicGlyph)cluster.Get(i)).position);
             }
 
             if (base_pos < end) {
-                ((IndicCluster.IndicGlyph)cluster.Get(base_pos)).position = 4;
+                ((IndicCluster.IndicGlyph)cluster.Get(base_pos)).position = POS_BASE_C;
             }
 
-            // The first consonant after the first post-base matra is marked 13 so sorting keeps it
+            // The first consonant after the first post-base matra is marked POS_FINAL_C so sorting keeps it
             // after that matra.
             for (int i = base_pos + 1; i < end; i++) {
-                if (((IndicCluster.IndicGlyph)cluster.Get(i)).category == 7) {
+                if (((IndicCluster.IndicGlyph)cluster.Get(i)).category == OT_M) {
                     for (int j = i + 1; j < end; j++) {
                         if (IndicUtil.IsConsonant(cluster.Get(j), ((IndicCluster.IndicGlyph)cluster.Get(j)).category)) {
-                            ((IndicCluster.IndicGlyph)cluster.Get(j)).position = 13;
+                            ((IndicCluster.IndicGlyph)cluster.Get(j)).position = POS_FINAL_C;
                             break;
                         }
                     }
@@ -332,7 +340,7 @@ namespace iText.Typography.Ordering.Indic {
                 }
             }
             if (has_reph) {
-                ((IndicCluster.IndicGlyph)cluster.Get(limit)).position = 1;
+                ((IndicCluster.IndicGlyph)cluster.Get(limit)).position = POS_RA_TO_BECOME_REPH;
             }
 
             if (isOldSpec) {
@@ -340,17 +348,17 @@ namespace iText.Typography.Ordering.Indic {
                 // the move stops if a later halant is seen so double halants are not merged.
                 bool disallow_double_halants = script != UnicodeScript.MALAYALAM;
                 for (int i = base_pos + 1; i < end; i++) {
-                    if (((IndicCluster.IndicGlyph)cluster.Get(i)).category == 4) {
+                    if (((IndicCluster.IndicGlyph)cluster.Get(i)).category == OT_H) {
                         int j;
                         for (j = end - 1; j > i; j--) {
-                            if (IndicUtil.IsConsonant(cluster.Get(j), ((IndicCluster.IndicGlyph)cluster.Get(j)).category) || disallow_double_halants && ((IndicCluster.IndicGlyph)cluster.Get(j)).category == 4) {
+                            if (IndicUtil.IsConsonant(cluster.Get(j), ((IndicCluster.IndicGlyph)cluster.Get(j)).category) || disallow_double_halants && ((IndicCluster.IndicGlyph)cluster.Get(j)).category == OT_H) {
                                 break;
                             }
                         }
 
                         // If the scan found a halant instead of a consonant, or stopped at i, the
                         // halant stays put.
-                        if (((IndicCluster.IndicGlyph)cluster.Get(j)).category != 4 && j > i) {
+                        if (((IndicCluster.IndicGlyph)cluster.Get(j)).category != OT_H && j > i) {
                             /* Move Halant to after last consonant. */
                             Glyph t = cluster.Get(i);
                             cluster.MemMove(i, i + 1, (j - i));
@@ -368,29 +376,29 @@ namespace iText.Typography.Ordering.Indic {
         private static void MarkConsonant(IndicCluster cluster, IndicConfig config, int start,
             bool has_reph,
             int end, bool isOldSpec, UnicodeScript? script, int base_pos, IList<OpenTableLookup> pref) {
-            int last_pos = 0;
+            int last_pos = POS_START;
 
             for (int i = start; i < end; i++) {
                 // Joiners, nukta, medials, halants and coengs take the position of the preceding
                 // glyph so sorting keeps them attached.
                 if ((IndicUtil.Flag(((IndicCluster.IndicGlyph)cluster.Get(i)).category) &
-                     (IndicUtil.JOINER_FLAGS | IndicUtil.Flag(3) |
-                      IndicUtil.Flag(13) |
+                     (IndicUtil.JOINER_FLAGS | IndicUtil.Flag(OT_N) |
+                      IndicUtil.Flag(OT_RS) |
                       IndicUtil.MEDIAL_FLAGS | IndicUtil.HALANT_OR_COENG_FLAGS)) != 0) {
                     ((IndicCluster.IndicGlyph)cluster.Get(i)).position = last_pos;
 
-                    // A halant attached to a pre-base matra (position 2) takes the position of the
-                    // nearest earlier glyph not at 2 instead.
-                    if (((IndicCluster.IndicGlyph)cluster.Get(i)).category == 4 && ((IndicCluster.IndicGlyph)cluster.Get(i)).position == 2) {
+                    // A halant attached to a pre-base matra (POS_PRE_M) takes the position of the
+                    // nearest earlier glyph not at POS_PRE_M instead.
+                    if (((IndicCluster.IndicGlyph)cluster.Get(i)).category == OT_H && ((IndicCluster.IndicGlyph)cluster.Get(i)).position == POS_PRE_M) {
                         for (int j = i; j > start; j--) {
-                            if (((IndicCluster.IndicGlyph)cluster.Get(j - 1)).position != 2) {
+                            if (((IndicCluster.IndicGlyph)cluster.Get(j - 1)).position != POS_PRE_M) {
                                 ((IndicCluster.IndicGlyph)cluster.Get(i)).position = ((IndicCluster.IndicGlyph)cluster.Get(j - 1)).position;
                                 break;
                             }
                         }
                     }
                 }
-                else if (((IndicCluster.IndicGlyph)cluster.Get(i)).position != 14) {
+                else if (((IndicCluster.IndicGlyph)cluster.Get(i)).position != POS_SMVD) {
                     last_pos = ((IndicCluster.IndicGlyph)cluster.Get(i)).position;
                 }
             }
@@ -402,52 +410,52 @@ namespace iText.Typography.Ordering.Indic {
                     // Glyphs between two post-base consonants take the later consonant's position,
                     // so they move with it when sorted; a matra resets the range.
                     for (int j = new_pos + 1; j < i; j++) {
-                        if (((IndicCluster.IndicGlyph)cluster.Get(j)).position < 14) {
+                        if (((IndicCluster.IndicGlyph)cluster.Get(j)).position < POS_SMVD) {
                             ((IndicCluster.IndicGlyph)cluster.Get(j)).position = ((IndicCluster.IndicGlyph)cluster.Get(i)).position;
                         }
                     }
 
                     new_pos = i;
                 }
-                else if (((IndicCluster.IndicGlyph)cluster.Get(i)).category == 7) {
+                else if (((IndicCluster.IndicGlyph)cluster.Get(i)).category == OT_M) {
                     new_pos = i;
                 }
             }
 
-            // After sorting, the base index is recomputed from position 4, as sorting may have
+            // After sorting, the base index is recomputed from POS_BASE_C, as sorting may have
             // moved it.
             cluster.SortByPosition();
 
             base_pos = end;
             for (int i = start; i < end; i++) {
-                if (((IndicCluster.IndicGlyph)cluster.Get(i)).position == 4) {
+                if (((IndicCluster.IndicGlyph)cluster.Get(i)).position == POS_BASE_C) {
                     base_pos = i;
                     break;
                 }
             }
 
-            int[] masks = new int[23];
+            int[] masks = new int[INDIC_NUM_FEATURES];
 
-            for (int i = 0; i < 23; i++) {
+            for (int i = 0; i < INDIC_NUM_FEATURES; i++) {
                 masks[i] = IndicFeatures.GetMask(i);
             }
 
-            for (int i = start; i < end && ((IndicCluster.IndicGlyph)cluster.Get(i)).position == 1; i++) {
-                ((IndicCluster.IndicGlyph)cluster.Get(i)).mask |= masks[2];
+            for (int i = start; i < end && ((IndicCluster.IndicGlyph)cluster.Get(i)).position == POS_RA_TO_BECOME_REPH; i++) {
+                ((IndicCluster.IndicGlyph)cluster.Get(i)).mask |= masks[RPHF];
             }
 
-            int mask = masks[7];
-            if (!isOldSpec && config.GetBlwfMode() == 0) {
-                mask |= masks[5];
+            int mask = masks[HALF];
+            if (!isOldSpec && config.GetBlwfMode() == BLWF_MODE_PRE_AND_POST) {
+                mask |= masks[BLWF];
             }
 
-            // Pre-base glyphs get the half mask; new-spec fonts in blwf mode 0 also get blwf
+            // Pre-base glyphs get the half mask; new-spec fonts in BLWF_MODE_PRE_AND_POST also get blwf
             // there.
             for (int i = start; i < base_pos; i++) {
                 ((IndicCluster.IndicGlyph)cluster.Get(i)).mask |= mask;
             }
 
-            mask = masks[5] | masks[6] | masks[8];
+            mask = masks[BLWF] | masks[ABVF] | masks[PSTF];
             for (int i = base_pos + 1; i < end; i++) {
                 ((IndicCluster.IndicGlyph)cluster.Get(i)).mask |= mask;
             }
@@ -462,9 +470,9 @@ namespace iText.Typography.Ordering.Indic {
                 // as well as below the base glyph. The feature 'below-base
                 // form' will be applied to all such occurrences of Ra as well."
                 for (int i = start; i + 1 < base_pos; i++) {
-                    if (((IndicCluster.IndicGlyph)cluster.Get(i)).category == 16 && ((IndicCluster.IndicGlyph)cluster.Get(i + 1)).category == 4 && ((i + 2 == base_pos || ((IndicCluster.IndicGlyph)cluster.Get(i + 2)).category != 6))) {
-                        ((IndicCluster.IndicGlyph)cluster.Get(i)).mask |= masks[5];
-                        ((IndicCluster.IndicGlyph)cluster.Get(i + 1)).mask |= masks[5];
+                    if (((IndicCluster.IndicGlyph)cluster.Get(i)).category == OT_Ra && ((IndicCluster.IndicGlyph)cluster.Get(i + 1)).category == OT_H && ((i + 2 == base_pos || ((IndicCluster.IndicGlyph)cluster.Get(i + 2)).category != OT_ZWJ))) {
+                        ((IndicCluster.IndicGlyph)cluster.Get(i)).mask |= masks[BLWF];
+                        ((IndicCluster.IndicGlyph)cluster.Get(i + 1)).mask |= masks[BLWF];
                     }
                 }
             }
@@ -484,7 +492,7 @@ namespace iText.Typography.Ordering.Indic {
                      {
                         // Adjust mask for matching sequence
                         for (int j = 0; j < pref_len; j++) {
-                            ((IndicCluster.IndicGlyph)(cluster.Get(i++))).mask |= masks[4];
+                            ((IndicCluster.IndicGlyph)(cluster.Get(i++))).mask |= masks[PREF];
                         }
 
                         break;
@@ -500,10 +508,10 @@ namespace iText.Typography.Ordering.Indic {
             bool try_pref = true;
             int base_pos;
             for (base_pos = start; base_pos < end; base_pos++) {
-                // The base is the first glyph at position 4 or later; if the first such glyph is
-                // already past 4, the base is the glyph just before it.
-                if (((IndicCluster.IndicGlyph)cluster.Get(base_pos)).position >= 4) {
-                    if (start < base_pos && ((IndicCluster.IndicGlyph)cluster.Get(base_pos)).position > 4) {
+                // The base is the first glyph at POS_BASE_C or later; if the first such glyph is
+                // already past it, the base is the glyph just before it.
+                if (((IndicCluster.IndicGlyph)cluster.Get(base_pos)).position >= POS_BASE_C) {
+                    if (start < base_pos && ((IndicCluster.IndicGlyph)cluster.Get(base_pos)).position > POS_BASE_C) {
                         base_pos--;
                     }
 
@@ -513,13 +521,13 @@ namespace iText.Typography.Ordering.Indic {
 
             // With no base found and a joiner at the end, the glyph before the joiner is taken as
             // base.
-            if (base_pos == end && start < base_pos && IndicUtil.IsOneOf(((IndicCluster.IndicGlyph)cluster.Get(base_pos - 1)).category, IndicUtil.Flag(6))) {
+            if (base_pos == end && start < base_pos && IndicUtil.IsOneOf(((IndicCluster.IndicGlyph)cluster.Get(base_pos - 1)).category, IndicUtil.Flag(OT_ZWJ))) {
                 base_pos--;
             }
 
             if (base_pos < end) {
                 // A base cannot be a nukta, halant or coeng, so step back over them.
-                while (start < base_pos && IndicUtil.IsOneOf(((IndicCluster.IndicGlyph)cluster.Get(base_pos)).category, IndicUtil.Flag(3) | IndicUtil.HALANT_OR_COENG_FLAGS)) {
+                while (start < base_pos && IndicUtil.IsOneOf(((IndicCluster.IndicGlyph)cluster.Get(base_pos)).category, IndicUtil.Flag(OT_N) | IndicUtil.HALANT_OR_COENG_FLAGS)) {
                     base_pos--;
                 }
             }
@@ -527,90 +535,90 @@ namespace iText.Typography.Ordering.Indic {
             if ((start + 1 < end) && (start < base_pos)) {
                 // When no base was found, the search for a pre-base matra starts two glyphs before
                 // the end instead of one.
-                int MatraInException = base_pos == end ? base_pos - 2 : base_pos - 1;
+                int newMatraPos = base_pos == end ? base_pos - 2 : base_pos - 1;
                 if (script != UnicodeScript.MALAYALAM && script != UnicodeScript.TAMIL) {
-                    while (MatraInException > start && !IndicUtil.IsOneOf(((IndicCluster.IndicGlyph)cluster.Get(MatraInException)).category, IndicUtil.Flag(7) | IndicUtil.HALANT_OR_COENG_FLAGS)) {
-                        MatraInException--;
+                    while (newMatraPos > start && !IndicUtil.IsOneOf(((IndicCluster.IndicGlyph)cluster.Get(newMatraPos)).category, IndicUtil.Flag(OT_M) | IndicUtil.HALANT_OR_COENG_FLAGS)) {
+                        newMatraPos--;
                     }
-                    if (IndicUtil.IsHalantOrCoeng(((IndicCluster.IndicGlyph)cluster.Get(MatraInException)).category) &&
-                        ((IndicCluster.IndicGlyph)cluster.Get(MatraInException)).position != 2) {
-                        if (MatraInException + 1 < end && IndicUtil.IsJoiner(cluster.Get(MatraInException + 1), ((IndicCluster.IndicGlyph)cluster.Get(MatraInException + 1)).category)) {
-                            MatraInException++;
+                    if (IndicUtil.IsHalantOrCoeng(((IndicCluster.IndicGlyph)cluster.Get(newMatraPos)).category) &&
+                        ((IndicCluster.IndicGlyph)cluster.Get(newMatraPos)).position != POS_PRE_M) {
+                        if (newMatraPos + 1 < end && IndicUtil.IsJoiner(cluster.Get(newMatraPos + 1), ((IndicCluster.IndicGlyph)cluster.Get(newMatraPos + 1)).category)) {
+                            newMatraPos++;
                         }
                     }
                     else {
                         // No halant was found before the base, so there is no pre-base vowel to
                         // move and the start marks an empty range.
-                        MatraInException = start; // we don't have a pre-base vowel
+                        newMatraPos = start; // we don't have a pre-base vowel
                     }
                 }
-                if (start < MatraInException && ((IndicCluster.IndicGlyph)cluster.Get(MatraInException)).position != 2) {
-                    // Each pre-base matra found before MatraInException is rotated to just before
+                if (start < newMatraPos && ((IndicCluster.IndicGlyph)cluster.Get(newMatraPos)).position != POS_PRE_M) {
+                    // Each pre-base matra found before newMatraPos is rotated to just before
                     // that point, so matras end up after any half forms; base_pos moves back when
                     // the rotated range crosses it.
-                    for (int i = MatraInException; i > start; i--) {
-                        if (((IndicCluster.IndicGlyph)cluster.Get(i - 1)).position == 2) {
+                    for (int i = newMatraPos; i > start; i--) {
+                        if (((IndicCluster.IndicGlyph)cluster.Get(i - 1)).position == POS_PRE_M) {
                             int matraBeginning = i - 1;
-                            if (matraBeginning < base_pos && base_pos <= MatraInException) {
+                            if (matraBeginning < base_pos && base_pos <= newMatraPos) {
                                 base_pos--;
                             }
 
                             Glyph temp = cluster.Get(matraBeginning);
-                            cluster.MemMove(matraBeginning, matraBeginning + 1, (MatraInException - matraBeginning));
-                            cluster.Set(MatraInException, temp);
-                            MatraInException = MatraInException - 1;
+                            cluster.MemMove(matraBeginning, matraBeginning + 1, (newMatraPos - matraBeginning));
+                            cluster.Set(newMatraPos, temp);
+                            newMatraPos = newMatraPos - 1;
                         }
                     }
                 }
             }
 
-            // The reph is moved only if it is still at the start with position 1 and either it is
+            // The reph is moved only if it is still at the start at POS_RA_TO_BECOME_REPH and either it is
             // a standalone Repha glyph that did not ligate, or it is not that category and did
             // ligate through the reph lookup; the inequality expresses exactly that exclusive
             // condition.
-            if (start + 1 < end && ((IndicCluster.IndicGlyph)cluster.Get(start)).position == 1 && ((((IndicCluster.IndicGlyph)cluster.Get(start)).category == 15) != ((IndicCluster.IndicGlyph)cluster.Get(start)).LigatedAndDidntMultiply())) {
-                int newRephHeight = start + 1;
+            if (start + 1 < end && ((IndicCluster.IndicGlyph)cluster.Get(start)).position == POS_RA_TO_BECOME_REPH && ((((IndicCluster.IndicGlyph)cluster.Get(start)).category == OT_Repha) != ((IndicCluster.IndicGlyph)cluster.Get(start)).LigatedAndDidntMultiply())) {
+                int newRephPos = start + 1;
                 int rephPos = config.GetRephPosition();
                 bool position_found = false;
-                if (rephPos == 12) {
+                if (rephPos == REPH_POS_AFTER_POST) {
                     position_found = true;
                 }
                 bool halant_found = false;
                 if (!position_found) {
-                    newRephHeight = start + 1;
-                    while (newRephHeight < base_pos && !IndicUtil.IsHalantOrCoeng(((IndicCluster.IndicGlyph)cluster.Get(newRephHeight)).category)) {
-                        newRephHeight++;
+                    newRephPos = start + 1;
+                    while (newRephPos < base_pos && !IndicUtil.IsHalantOrCoeng(((IndicCluster.IndicGlyph)cluster.Get(newRephPos)).category)) {
+                        newRephPos++;
                     }
 
-                    if ((newRephHeight < base_pos) && IndicUtil.IsHalantOrCoeng(((IndicCluster.IndicGlyph)cluster.Get(newRephHeight)).category)) {
-                        if (newRephHeight + 1 < base_pos && IndicUtil.IsJoiner(cluster.Get(newRephHeight + 1), ((IndicCluster.IndicGlyph)cluster.Get(newRephHeight + 1)).category)) {
-                            newRephHeight++;
+                    if ((newRephPos < base_pos) && IndicUtil.IsHalantOrCoeng(((IndicCluster.IndicGlyph)cluster.Get(newRephPos)).category)) {
+                        if (newRephPos + 1 < base_pos && IndicUtil.IsJoiner(cluster.Get(newRephPos + 1), ((IndicCluster.IndicGlyph)cluster.Get(newRephPos + 1)).category)) {
+                            newRephPos++;
                         }
                         halant_found = true;
                     }
 
                     if (!halant_found) {
                         switch (rephPos) {
-                            case 5: {
-                                newRephHeight = base_pos;
-                                while ((newRephHeight + 1 < end) && (((IndicCluster.IndicGlyph)cluster.Get(newRephHeight + 1)).position <= 5)) {
-                                    newRephHeight++;
+                            case REPH_POS_AFTER_MAIN: {
+                                newRephPos = base_pos;
+                                while ((newRephPos + 1 < end) && (((IndicCluster.IndicGlyph)cluster.Get(newRephPos + 1)).position <= POS_AFTER_MAIN)) {
+                                    newRephPos++;
                                 }
 
-                                if (newRephHeight < end) {
+                                if (newRephPos < end) {
                                     halant_found = true;
                                 }
 
                                 break;
                             }
 
-                            case 9: {
-                                newRephHeight = base_pos;
-                                while ((newRephHeight + 1 < end) && ((IndicUtil.Flag(((IndicCluster.IndicGlyph)cluster.Get(newRephHeight + 1)).position) & (IndicUtil.Flag(11) | IndicUtil.Flag(12) | IndicUtil.Flag(14))) == 0)) {
-                                    newRephHeight++;
+                            case REPH_POS_AFTER_SUB: {
+                                newRephPos = base_pos;
+                                while ((newRephPos + 1 < end) && ((IndicUtil.Flag(((IndicCluster.IndicGlyph)cluster.Get(newRephPos + 1)).position) & (IndicUtil.Flag(POS_POST_C) | IndicUtil.Flag(POS_AFTER_POST) | IndicUtil.Flag(POS_SMVD))) == 0)) {
+                                    newRephPos++;
                                 }
 
-                                if (newRephHeight < end) {
+                                if (newRephPos < end) {
                                     halant_found = true;
                                 }
 
@@ -625,14 +633,14 @@ namespace iText.Typography.Ordering.Indic {
                 }
 
                 if (!halant_found) {
-                    newRephHeight = start + 1;
-                    while (newRephHeight < base_pos && !IndicUtil.IsHalantOrCoeng(((IndicCluster.IndicGlyph)cluster.Get(newRephHeight)).category)) {
-                        newRephHeight++;
+                    newRephPos = start + 1;
+                    while (newRephPos < base_pos && !IndicUtil.IsHalantOrCoeng(((IndicCluster.IndicGlyph)cluster.Get(newRephPos)).category)) {
+                        newRephPos++;
                     }
 
-                    if (newRephHeight < base_pos && IndicUtil.IsHalantOrCoeng(((IndicCluster.IndicGlyph)cluster.Get(newRephHeight)).category)) {
-                        if (newRephHeight + 1 < base_pos && IndicUtil.IsJoiner(cluster.Get(newRephHeight + 1), ((IndicCluster.IndicGlyph)cluster.Get(newRephHeight + 1)).category)) {
-                            newRephHeight++;
+                    if (newRephPos < base_pos && IndicUtil.IsHalantOrCoeng(((IndicCluster.IndicGlyph)cluster.Get(newRephPos)).category)) {
+                        if (newRephPos + 1 < base_pos && IndicUtil.IsJoiner(cluster.Get(newRephPos + 1), ((IndicCluster.IndicGlyph)cluster.Get(newRephPos + 1)).category)) {
+                            newRephPos++;
                         }
 
                         halant_found = true;
@@ -646,44 +654,44 @@ namespace iText.Typography.Ordering.Indic {
                 }
 
                 if (!halant_found) {
-                    newRephHeight = end - 1;
+                    newRephPos = end - 1;
                     // Without a halant or a script rule giving a place, the reph goes to the last
-                    // glyph that is not at position 14, so trailing marks stay after it.
-                    while (newRephHeight > start && ((IndicCluster.IndicGlyph)cluster.Get(newRephHeight)).position == 14) {
-                        newRephHeight--;
+                    // glyph that is not at POS_SMVD, so trailing marks stay after it.
+                    while (newRephPos > start && ((IndicCluster.IndicGlyph)cluster.Get(newRephPos)).position == POS_SMVD) {
+                        newRephPos--;
                     }
                 }
 
-                IndicCluster.IndicGlyph t1 = (IndicCluster.IndicGlyph)cluster.Get(start);
+                IndicCluster.IndicGlyph reph = (IndicCluster.IndicGlyph)cluster.Get(start);
                 // Shifts the glyphs between start and the chosen target one slot left and drops
                 // the reph at the target, so everything before the target keeps its relative
                 // order.
-                cluster.MemMove(start, start + 1, (newRephHeight - start));
-                cluster.Set(newRephHeight, (Glyph)t1);
+                cluster.MemMove(start, start + 1, (newRephPos - start));
+                cluster.Set(newRephPos, reph);
                 // Removing the reph from before the base shifts the base one slot left whenever
                 // the reph lands at or after it, so base_pos must follow.
-                if (start < base_pos && (base_pos <= newRephHeight)) {
+                if (start < base_pos && (base_pos <= newRephPos)) {
                     base_pos--;
                 }
             }
 
-            int[] masks = new int[23];
-            for (int i = 0; i < 23; i++) {
+            int[] masks = new int[INDIC_NUM_FEATURES];
+            for (int i = 0; i < INDIC_NUM_FEATURES; i++) {
                 masks[i] = IndicFeatures.GetMask(i);
             }
 
             if (try_pref && base_pos + 1 < end) {
-                int pref_len1 = 0;
+                int pref_len = 0;
                 if (try_pref) {
-                    pref_len1 = config.GetPrefLen();
+                    pref_len = config.GetPrefLen();
                 }
 
                 for (int i = base_pos + 1; i < end; i++) {
-                    if (((((IndicCluster.IndicGlyph)cluster.Get(i)).mask) & masks[4]) != 0) {
+                    if (((((IndicCluster.IndicGlyph)cluster.Get(i)).mask) & masks[PREF]) != 0) {
                         // Reordering stops at the first glyph carrying the pref mask unless it was
                         // substituted, and its ligation state must agree with the pref length: a
                         // two-glyph pref must have ligated, a one-glyph pref must not.
-                        if (!((IndicCluster.IndicGlyph)cluster.Get(i)).Substituted() || !((pref_len1 == 1) ^ ((IndicCluster.IndicGlyph)cluster.Get(i)).LigatedAndDidntMultiply())) {
+                        if (!((IndicCluster.IndicGlyph)cluster.Get(i)).Substituted() || !((pref_len == PREF_LEN_1) ^ ((IndicCluster.IndicGlyph)cluster.Get(i)).LigatedAndDidntMultiply())) {
                             break;
                         }
 
@@ -691,13 +699,13 @@ namespace iText.Typography.Ordering.Indic {
                         // Malayalam and Tamil skip the search back for a matra or halant, so the
                         // pre-base form goes directly before the base.
                         if (script != UnicodeScript.MALAYALAM && script != UnicodeScript.TAMIL) {
-                            while (new_pos > start && !IndicUtil.IsOneOf(((IndicCluster.IndicGlyph)cluster.Get(new_pos - 1)).category, IndicUtil.Flag(7) | IndicUtil.HALANT_OR_COENG_FLAGS)) {
+                            while (new_pos > start && !IndicUtil.IsOneOf(((IndicCluster.IndicGlyph)cluster.Get(new_pos - 1)).category, IndicUtil.Flag(OT_M) | IndicUtil.HALANT_OR_COENG_FLAGS)) {
                                 new_pos--;
                             }
 
-                            if (new_pos > start && ((IndicCluster.IndicGlyph)cluster.Get(new_pos - 1)).category == 7) {
+                            if (new_pos > start && ((IndicCluster.IndicGlyph)cluster.Get(new_pos - 1)).category == OT_M) {
                                 for (int j = base_pos + 1; j < i; j++) {
-                                    if (((IndicCluster.IndicGlyph)cluster.Get(j)).category == 7) {
+                                    if (((IndicCluster.IndicGlyph)cluster.Get(j)).category == OT_M) {
                                         new_pos--;
                                         break;
                                     }
@@ -727,12 +735,12 @@ namespace iText.Typography.Ordering.Indic {
                 }
             }
 
-            if (((IndicCluster.IndicGlyph)cluster.Get(start)).position == 2) {
+            if (((IndicCluster.IndicGlyph)cluster.Get(start)).position == POS_PRE_M) {
                 // An initial pre-base glyph gets the init mask only at the start of a word: when
                 // no glyph precedes the cluster or the preceding character's category falls
                 // outside the letter range.
                 if (cluster.GetPreviousGlyphUnicode() == -1 || ((IndicUtil.Flag(IndicUtil.ConvertCharacterTypeToTypographyType((int)CharUnicodeInfo.GetUnicodeCategory((char)cluster.GetPreviousGlyphUnicode()))) & (IndicUtil.FlagRange(IndicUtil.ConvertCharacterTypeToTypographyType(15), IndicUtil.ConvertCharacterTypeToTypographyType(5)))) == 0)) {
-                    ((IndicCluster.IndicGlyph)cluster.Get(start)).mask |= masks[12];
+                    ((IndicCluster.IndicGlyph)cluster.Get(start)).mask |= masks[INIT];
                 }
             }
         }
