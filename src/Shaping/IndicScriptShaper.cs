@@ -57,14 +57,14 @@ namespace iText.Typography.Shaping {
                     // is limited to the glyphs carrying its mask, indices 0 to 11, which the
                     // reordering steps above assign.
                     Feature[] featuresAlongWithInputCharMasks = new Feature[] { new Feature("nukt", true, IndicFeatures.GetMask
-                        (0)), new Feature("akhn", true, IndicFeatures.GetMask(1)), new Feature
-                        ("rphf", false, IndicFeatures.GetMask(2)), new Feature("rkrf", true, IndicFeatures
-                        .GetMask(3)), new Feature("pref", false, IndicFeatures.GetMask(4
-                        )), new Feature("blwf", false, IndicFeatures.GetMask(5)), new Feature("abvf"
-                        , false, IndicFeatures.GetMask(6)), new Feature("half", false, IndicFeatures.GetMask
-                        (7)), new Feature("pstf", false, IndicFeatures.GetMask(8
-                        )), new Feature("vatu", true, IndicFeatures.GetMask(9)), new Feature("cjct", true
-                        , IndicFeatures.GetMask(10)), new Feature("cfar", false, IndicFeatures.GetMask(11)) };
+                        (IndicFeatures._NUKT)), new Feature("akhn", true, IndicFeatures.GetMask(IndicFeatures._AKHN)), new Feature
+                        ("rphf", false, IndicFeatures.GetMask(IndicFeatures.RPHF)), new Feature("rkrf", true, IndicFeatures
+                        .GetMask(IndicFeatures._RKRF)), new Feature("pref", false, IndicFeatures.GetMask(IndicFeatures.PREF
+                        )), new Feature("blwf", false, IndicFeatures.GetMask(IndicFeatures.BLWF)), new Feature("abvf"
+                        , false, IndicFeatures.GetMask(IndicFeatures.ABVF)), new Feature("half", false, IndicFeatures.GetMask
+                        (IndicFeatures.HALF)), new Feature("pstf", false, IndicFeatures.GetMask(IndicFeatures.PSTF
+                        )), new Feature("vatu", true, IndicFeatures.GetMask(IndicFeatures._VATU)), new Feature("cjct", true
+                        , IndicFeatures.GetMask(IndicFeatures._CJCT)), new Feature("cfar", false, IndicFeatures.GetMask(IndicFeatures.CFAR)) };
                     // A feature with no lookups in the font is passed as a missing entry, so
                     // absent features are skipped rather than failing.
                     foreach (Feature feature in featuresAlongWithInputCharMasks) {
@@ -77,12 +77,12 @@ namespace iText.Typography.Shaping {
                     // Array order sets the index each feature gets in the combination search
                     // below, so calt (mask 19) precedes clig (mask 18) here.
                     Feature[] featuresAlongWithPositionalCharMasks = new Feature[] { new Feature("init", false, IndicFeatures.
-                        GetMask(12)), new Feature("pres", true, IndicFeatures.GetMask(13
-                        )), new Feature("abvs", true, IndicFeatures.GetMask(14)), new Feature("blws"
-                        , true, IndicFeatures.GetMask(15)), new Feature("psts", true, IndicFeatures.GetMask
-                        (16)), new Feature("haln", true, IndicFeatures.GetMask(17
-                        )), new Feature("calt", true, IndicFeatures.GetMask(19)), new Feature(
-                        "clig", true, IndicFeatures.GetMask(18)) };
+                        GetMask(IndicFeatures.INIT)), new Feature("pres", true, IndicFeatures.GetMask(IndicFeatures._PRES
+                        )), new Feature("abvs", true, IndicFeatures.GetMask(IndicFeatures._ABVS)), new Feature("blws"
+                        , true, IndicFeatures.GetMask(IndicFeatures._BLWS)), new Feature("psts", true, IndicFeatures.GetMask
+                        (IndicFeatures._PSTS)), new Feature("haln", true, IndicFeatures.GetMask(IndicFeatures._HALN
+                        )), new Feature("calt", true, IndicFeatures.GetMask(IndicFeatures._CALT)), new Feature(
+                        "clig", true, IndicFeatures.GetMask(IndicFeatures._CLIG)) };
                     // The search can return a different cluster object from the one passed in, so
                     // the result has to be written back into the list.
                     processedCluster = ApplyAllFeaturesAtOnceOptimally(processedCluster, featuresAlongWithPositionalCharMasks

@@ -40,9 +40,9 @@ namespace iText.Typography.Shaping {
                     if (!isMymr) {
                         MyanmarShaper.InitialReorderingConsonantSyllable((MyanmarCluster)cluster);
                         foreach (Feature feature in new Feature[] { new Feature("rphf", true, IndicFeatures.GetMask(
-                            2)), new Feature("pref", true, IndicFeatures.GetMask(4)), new Feature
-                            ("blwf", true, IndicFeatures.GetMask(5)), new Feature("pstf", true, IndicFeatures
-                            .GetMask(8)) }) {
+                            IndicFeatures.RPHF)), new Feature("pref", true, IndicFeatures.GetMask(IndicFeatures.PREF)), new Feature
+                            ("blwf", true, IndicFeatures.GetMask(IndicFeatures.BLWF)), new Feature("pstf", true, IndicFeatures
+                            .GetMask(IndicFeatures.PSTF)) }) {
                             Feature.TransformLine(JavaUtil.GetValueOrDefault(features, feature.GetName()), feature, cluster);
                         }
                     }
@@ -52,10 +52,10 @@ namespace iText.Typography.Shaping {
                 // boundaries.
                 clusters = CollectClustersIntoOne(glyphLine, clusters);
                 TypographyCluster singleCluster = clusters[0];
-                foreach (Feature feature in new Feature[] { new Feature("pres", true, IndicFeatures.GetMask(13
-                    )), new Feature("abvs", true, IndicFeatures.GetMask(14)), new Feature("blws"
-                    , true, IndicFeatures.GetMask(15)), new Feature("psts", true, IndicFeatures.GetMask
-                    (16)) }) {
+                foreach (Feature feature in new Feature[] { new Feature("pres", true, IndicFeatures.GetMask(IndicFeatures._PRES
+                    )), new Feature("abvs", true, IndicFeatures.GetMask(IndicFeatures._ABVS)), new Feature("blws"
+                    , true, IndicFeatures.GetMask(IndicFeatures._BLWS)), new Feature("psts", true, IndicFeatures.GetMask
+                    (IndicFeatures._PSTS)) }) {
                     Feature.TransformLine(JavaUtil.GetValueOrDefault(features, feature.GetName()), feature, singleCluster);
                 }
                 Feature.TransformLine(JavaUtil.GetValueOrDefault(features, "rlig"), singleCluster);
@@ -78,16 +78,16 @@ namespace iText.Typography.Shaping {
         /// </summary>
         private static bool ApplyMyanmarPositioning(IDictionary<String, IList<OpenTableLookup>> features, bool isMymr
             , GlyphLine singleCluster) {
-            IList<String> features2 = new List<String>();
-            features2.Add("mark");
-            features2.Add("mkmk");
-            features2.Add("kern");
+            IList<String> positioningFeatures = new List<String>();
+            positioningFeatures.Add("mark");
+            positioningFeatures.Add("mkmk");
+            positioningFeatures.Add("kern");
             if (!isMymr) {
-                features2.Add("dist");
-                features2.Add("abvm");
-                features2.Add("blwm");
+                positioningFeatures.Add("dist");
+                positioningFeatures.Add("abvm");
+                positioningFeatures.Add("blwm");
             }
-            return Feature.TransformLine(Feature.CollectLookups(features, features2, true), singleCluster);
+            return Feature.TransformLine(Feature.CollectLookups(features, positioningFeatures, true), singleCluster);
         }
 
         private static IList<TypographyCluster> CollectClustersIntoOne(GlyphLine glyphLine, IList<TypographyCluster>
