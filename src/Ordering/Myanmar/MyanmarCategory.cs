@@ -130,50 +130,50 @@ namespace iText.Typography.Ordering.Myanmar {
         /// <returns>the generated regular expression</returns>
         public static String GetSyllableRegex() {
             /* Single Character classes */
-            String consonant = GetCategoryRegexChar(OT_A).ToString();
+            String anusvara = GetCategoryRegexChar(OT_A).ToString();
             String asat = GetCategoryRegexChar(OT_As).ToString();
-            String c = GetCategoryRegexChar(OT_C).ToString();
-            String dot = GetCategoryRegexChar(OT_D).ToString();
-            String o = GetCategoryRegexChar(OT_D0).ToString();
-            String db = GetCategoryRegexChar(OT_DB).ToString();
-            String bln = GetCategoryRegexChar(OT_GB).ToString();
+            String consonant = GetCategoryRegexChar(OT_C).ToString();
+            String digit = GetCategoryRegexChar(OT_D).ToString();
+            String digitZero = GetCategoryRegexChar(OT_D0).ToString();
+            String dotBelow = GetCategoryRegexChar(OT_DB).ToString();
+            String genericBase = GetCategoryRegexChar(OT_GB).ToString();
             String virama = GetCategoryRegexChar(OT_H).ToString();
-            String r1 = GetCategoryRegexChar(OT_IV).ToString();
+            String independentVowel = GetCategoryRegexChar(OT_IV).ToString();
             String mh = GetCategoryRegexChar(OT_MH).ToString();
             String mr = GetCategoryRegexChar(OT_MR).ToString();
             String mw = GetCategoryRegexChar(OT_MW).ToString();
             String my = GetCategoryRegexChar(OT_MY).ToString();
             String pt = GetCategoryRegexChar(OT_PT).ToString();
-            String r = GetCategoryRegexChar(OT_V).ToString();
+            String visarga = GetCategoryRegexChar(OT_V).ToString();
             String va = GetCategoryRegexChar(OT_VAbv).ToString();
             String vb = GetCategoryRegexChar(OT_VBlw).ToString();
-            String vs = GetCategoryRegexChar(OT_VPre).ToString();
-            String ve = GetCategoryRegexChar(OT_VPst).ToString();
-            String vn = GetCategoryRegexChar(OT_VS).ToString();
+            String vPre = GetCategoryRegexChar(OT_VPre).ToString();
+            String vPst = GetCategoryRegexChar(OT_VPst).ToString();
+            String variationSelector = GetCategoryRegexChar(OT_VS).ToString();
             String zwj = GetCategoryRegexChar(OT_ZWJ).ToString();
             String zwnj = GetCategoryRegexChar(OT_ZWNJ).ToString();
             String ra = GetCategoryRegexChar(OT_Ra).ToString();
-            String symbols = GetCategoryRegexChar(OT_P).ToString();
+            String punctuation = GetCategoryRegexChar(OT_P).ToString();
             /* Multi-character classes and expressions */
-            String syllablePunctClass = "(" + zwj + "|" + zwnj + ")";
+            String joiners = "(" + zwj + "|" + zwnj + ")";
             /* Ra */
-            String raDot = "((" + ra + asat + virama + "))";
-            String beginGroupingClass = "(" + c + "|" + ra + ")";
+            String kinzi = "((" + ra + asat + virama + "))";
+            String consonantOrRa = "(" + consonant + "|" + ra + ")";
             // Medials must appear in the fixed order Ya, Ra, Wa, Ha, each at most once.
-            String OT_up_H = "(" + my + "?" + mr + "?" + mw + "?" + mh + "?" + asat + "?)";
-            String OT_up_MW = "(" + vs + "*" + va + "*" + vb + "*" + consonant + "*(" + db + asat + "?)?)";
-            String OT_up_MH = "(" + ve + mh + "?" + asat + "*" + va + "*" + consonant + "*(" + db + asat + "?)?)";
-            String OT_up_As = "(" + pt + consonant + "*" + db + "?" + asat + "?)";
-            String middlePart = "(" + asat + "*" + OT_up_H + OT_up_MW + OT_up_MH + "*" + OT_up_As + "*" + r + "*" + syllablePunctClass + "?)";
-            String halfL = "((" + virama + "|" + middlePart + "))";
+            String medialGroup = "(" + my + "?" + mr + "?" + mw + "?" + mh + "?" + asat + "?)";
+            String mainVowelGroup = "(" + vPre + "*" + va + "*" + vb + "*" + anusvara + "*(" + dotBelow + asat + "?)?)";
+            String postVowelGroup = "(" + vPst + mh + "?" + asat + "*" + va + "*" + anusvara + "*(" + dotBelow + asat + "?)?)";
+            String pwoToneGroup = "(" + pt + anusvara + "*" + dotBelow + "?" + asat + "?)";
+            String complexSyllableTail = "(" + asat + "*" + medialGroup + mainVowelGroup + postVowelGroup + "*" + pwoToneGroup + "*" + visarga + "*" + joiners + "?)";
+            String syllableTail = "((" + virama + "|" + complexSyllableTail + "))";
             // A full syllable: optional kinzi, a base, any virama-joined stacked bases, then marks
             // or a final virama.
-            String rule1 = "(" + raDot + "?(" + beginGroupingClass + "|" + r1 + "|" + dot + "|" + bln + ")" + vn + "?(" + virama + "(" + beginGroupingClass + "|" + r1 + ")" + vn + "?)*" + halfL + ")";
-            String rule2 = "(" + symbols + r + ")";
-            String rule4 = "(" + raDot + "?" + vn + "?" + halfL + ")";
+            String consonantSyllable = "(" + kinzi + "?(" + consonantOrRa + "|" + independentVowel + "|" + digit + "|" + genericBase + ")" + variationSelector + "?(" + virama + "(" + consonantOrRa + "|" + independentVowel + ")" + variationSelector + "?)*" + syllableTail + ")";
+            String punctuationCluster = "(" + punctuation + visarga + ")";
+            String brokenCluster = "(" + kinzi + "?" + variationSelector + "?" + syllableTail + ")";
             // The alternatives are tried left to right, so the consonant syllable rule takes
             // priority over lone joiners and broken syllables.
-            return "(" + rule1 + "|" + syllablePunctClass + "|" + rule2 + "|" + rule4 + ")";
+            return "(" + consonantSyllable + "|" + joiners + "|" + punctuationCluster + "|" + brokenCluster + ")";
         }
     }
 }
