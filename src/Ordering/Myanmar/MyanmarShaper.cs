@@ -11,69 +11,69 @@ namespace iText.Typography.Ordering.Myanmar {
         /// <param name="cluster">the cluster containing all information about a specific syllable</param>
         public static void InitialReorderingConsonantSyllable(MyanmarCluster cluster) {
             // The syllable is assumed to begin at index 0 of the cluster.
-            int base_ = 0;
-            int i = cluster.Size();
-            int limit = i;
+            int start = 0;
+            int end = cluster.Size();
+            int base_pos = end;
             bool has_reph = false;
-            int start = base_;
-            // A leading Ra + asat + virama (kinzi) needs at least three glyphs; it gets position 5
+            int limit = start;
+            // A leading Ra + asat + virama (kinzi) needs at least three glyphs; it gets POS_AFTER_MAIN
             // and the base search starts after it.
-            if (base_ + 3 <= i && ((MyanmarGlyph)cluster.Get(base_)).category == MyanmarCategory.OT_Ra
-                    && ((MyanmarGlyph)cluster.Get(base_ + 1)).category == MyanmarCategory.OT_As
-                    && ((MyanmarGlyph)cluster.Get(base_ + 2)).category == MyanmarCategory.OT_H) {
-                start += 3;
-                limit = base_;
+            if (start + 3 <= end && ((MyanmarGlyph)cluster.Get(start)).category == MyanmarCategory.OT_Ra
+                    && ((MyanmarGlyph)cluster.Get(start + 1)).category == MyanmarCategory.OT_As
+                    && ((MyanmarGlyph)cluster.Get(start + 2)).category == MyanmarCategory.OT_H) {
+                limit += 3;
+                base_pos = start;
                 has_reph = true;
             }
             if (!has_reph) {
-                limit = start;
+                base_pos = limit;
             }
-            // The first consonant after any kinzi becomes the base; without one, limit stays at
-            // start and the first glyph becomes the base.
-            for (int k = start; k < i; k++) {
+            // The first consonant after any kinzi becomes the base; without one, base_pos keeps
+            // the value set above.
+            for (int k = limit; k < end; k++) {
                 if (MyanmarUtil.IsConsonant(cluster.Get(k), ((MyanmarGlyph)cluster.Get(k)).category)) {
-                    limit = k;
+                    base_pos = k;
                     break;
                 }
             }
-            int j;
-            for (j = base_; j < base_ + (has_reph ? 3 : 0); j++) {
-                ((MyanmarGlyph)cluster.Get(j)).position = 5;
+            int i;
+            for (i = start; i < start + (has_reph ? 3 : 0); i++) {
+                ((MyanmarGlyph)cluster.Get(i)).position = IndicPosition.POS_AFTER_MAIN;
             }
-            for (; j < limit; j++) {
-                ((MyanmarGlyph)cluster.Get(j)).position = 3;
+            for (; i < base_pos; i++) {
+                ((MyanmarGlyph)cluster.Get(i)).position = IndicPosition.POS_PRE_C;
             }
             // The base glyph gets position 4; everything before it gets 3 and everything after it
             // is ranked below.
-            if (j < i) {
-                ((MyanmarGlyph)cluster.Get(j)).position = 4;
-                j++;
+            if (i < end) {
+                ((MyanmarGlyph)cluster.Get(i)).position = IndicPosition.POS_BASE_C;
+                i++;
             }
-            int maxIcPosition = 5;
-            for (; j < i; j++) {
+            int maxIcPosition = IndicPosition.POS_AFTER_MAIN;
+            for (; i < end; i++) {
                 // Medial Ra is pre-base, so it gets position 3 and sorts before the base.
-                if (((MyanmarGlyph)cluster.Get(j)).category == MyanmarCategory.OT_MR) {
-                    ((MyanmarGlyph)cluster.Get(j)).position = 3;
+                if (((MyanmarGlyph)cluster.Get(i)).category == MyanmarCategory.OT_MR) {
+                    ((MyanmarGlyph)cluster.Get(i)).position = IndicPosition.POS_PRE_C;
                 }
-                else if (((MyanmarGlyph)cluster.Get(j)).position >= 4) {
+                else if (((MyanmarGlyph)cluster.Get(i)).position >= IndicPosition.POS_BASE_C) {
                     // The first below vowel raises the rank from 5 to 8; later A marks get 7, and
                     // other marks after that get 9, so above marks follow below vowels.
-                    if (maxIcPosition == 5 && ((MyanmarGlyph)cluster.Get(j)).category == MyanmarCategory.OT_VBlw) {
-                        maxIcPosition = 8;
-                        ((MyanmarGlyph)cluster.Get(j)).position = maxIcPosition;
+                    if (maxIcPosition == IndicPosition.POS_AFTER_MAIN && ((MyanmarGlyph)cluster.Get(i)).category == MyanmarCategory.OT_VBlw) {
+                        maxIcPosition = IndicPosition.POS_BELOW_C;
+                        ((MyanmarGlyph)cluster.Get(i)).position = maxIcPosition;
                     }
-                    else if (maxIcPosition == 8 && ((MyanmarGlyph)cluster.Get(j)).category == MyanmarCategory.OT_A) {
-                        ((MyanmarGlyph)cluster.Get(j)).position = 7;
+                    else if (maxIcPosition == IndicPosition.POS_BELOW_C && ((MyanmarGlyph)cluster.Get(i)).category == MyanmarCategory.OT_A) {
+                        ((MyanmarGlyph)cluster.Get(i)).position = IndicPosition.POS_BEFORE_SUB;
                     }
-                    else if (maxIcPosition == 8 && ((MyanmarGlyph)cluster.Get(j)).category == MyanmarCategory.OT_VBlw) {
-                        ((MyanmarGlyph)cluster.Get(j)).position = maxIcPosition;
+                    else if (maxIcPosition == IndicPosition.POS_BELOW_C && ((MyanmarGlyph)cluster.Get(i)).category == MyanmarCategory.OT_VBlw) {
+                        ((MyanmarGlyph)cluster.Get(i)).position = maxIcPosition;
                     }
-                    else if (maxIcPosition == 8 && ((MyanmarGlyph)cluster.Get(j)).category != MyanmarCategory.OT_A) {
-                        maxIcPosition = 9;
-                        ((MyanmarGlyph)cluster.Get(j)).position = maxIcPosition;
+                    else if (maxIcPosition == IndicPosition.POS_BELOW_C && ((MyanmarGlyph)cluster.Get(i)).category != MyanmarCategory.OT_A) {
+                        maxIcPosition = IndicPosition.POS_AFTER_SUB;
+                        ((MyanmarGlyph)cluster.Get(i)).position = maxIcPosition;
                     }
                     else {
-                        ((MyanmarGlyph)cluster.Get(j)).position = maxIcPosition;
+                        ((MyanmarGlyph)cluster.Get(i)).position = maxIcPosition;
                     }
                 }
             }
@@ -225,23 +225,23 @@ namespace iText.Typography.Ordering.Myanmar {
             // matra also moves to position 2.
             if (category == MyanmarCategory.OT_M) {
                 switch (position) {
-                    case 3: {
+                    case IndicMatraCategory.INDIC_MATRA_CATEGORY_LEFT: {
                         category = MyanmarCategory.OT_VPre;
-                        position = 2;
+                        position = IndicPosition.POS_PRE_M;
                         break;
                     }
 
-                    case 6: {
+                    case IndicMatraCategory.INDIC_MATRA_CATEGORY_TOP: {
                         category = MyanmarCategory.OT_VAbv;
                         break;
                     }
 
-                    case 8: {
+                    case IndicMatraCategory.INDIC_MATRA_CATEGORY_BOTTOM: {
                         category = MyanmarCategory.OT_VBlw;
                         break;
                     }
 
-                    case 11: {
+                    case IndicMatraCategory.INDIC_MATRA_CATEGORY_RIGHT: {
                         category = MyanmarCategory.OT_VPst;
                         break;
                     }
