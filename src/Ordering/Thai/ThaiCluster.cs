@@ -28,13 +28,13 @@ namespace iText.Typography.Ordering.Thai {
         /// </summary>
         public virtual void MemMove(int dest, int source, int count) {
             // The memcpy() operation is unsafe if compilers or linkers assume that source and destination are not aliased
-            IList<Glyph> glyps = new List<Glyph>(count);
+            IList<Glyph> glyphsToShift = new List<Glyph>(count);
             for (int i = 0; i < count; i++) {
-                glyps.Add(glyphs[source + i]);
+                glyphsToShift.Add(glyphs[source + i]);
             }
 
             for (int i = 0; i < count; i++) {
-                glyphs[dest + i] = glyps[i];
+                glyphs[dest + i] = glyphsToShift[i];
             }
         }
     }

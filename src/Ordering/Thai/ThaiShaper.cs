@@ -2,6 +2,11 @@ using System;
 using System.Collections.Generic;
 using iText.IO.Font;
 using iText.IO.Font.Otf;
+using static iText.Typography.Ordering.Thai.ThaiAboveState;
+using static iText.Typography.Ordering.Thai.ThaiAction;
+using static iText.Typography.Ordering.Thai.ThaiBelowState;
+using static iText.Typography.Ordering.Thai.ThaiConsonantType;
+using static iText.Typography.Ordering.Thai.ThaiMarkType;
 
 namespace iText.Typography.Ordering.Thai {
     
@@ -40,32 +45,32 @@ namespace iText.Typography.Ordering.Thai {
         /// Indexed by consonant type from GetConsonantType (0 to 4); index 4 is the state used
         /// before any consonant has been seen in the cluster.
         /// </summary>
-        private static readonly int[] THAI_ABOVE_START_STATE = new int[]{0, 1, 0, 
-                0, 3};
+        private static readonly int[] THAI_ABOVE_START_STATE = new int[]{T0, T1, T0, 
+                T0, T3};
         
         /// <summary>
         /// Rows are states, columns are mark types 0 to 2 from GetMarkType; each edge holds an
         /// action for ThaiPuaShape and the next state. State 3 always stays in state 3.
         /// </summary>
         private static readonly ThaiAboveStateMachineEdge[][] THAI_ABOVE_STATE_MACHINE = new ThaiAboveStateMachineEdge[][]{new ThaiAboveStateMachineEdge[]{new ThaiAboveStateMachineEdge(
-                0, 3), new ThaiAboveStateMachineEdge(0, 0), new ThaiAboveStateMachineEdge(1, 3)}, new ThaiAboveStateMachineEdge[]{new 
-                ThaiAboveStateMachineEdge(2, 2), new ThaiAboveStateMachineEdge(0, 1), new ThaiAboveStateMachineEdge(3
-                , 2)}, new ThaiAboveStateMachineEdge[]{new ThaiAboveStateMachineEdge(0, 3), new ThaiAboveStateMachineEdge(0
-                , 2), new ThaiAboveStateMachineEdge(2, 3)}, new ThaiAboveStateMachineEdge[]{new ThaiAboveStateMachineEdge(0
-                , 3), new ThaiAboveStateMachineEdge(0, 3), new ThaiAboveStateMachineEdge(0, 3)}};
+                NOP, T3), new ThaiAboveStateMachineEdge(NOP, T0), new ThaiAboveStateMachineEdge(SD, T3)}, new ThaiAboveStateMachineEdge[]{new 
+                ThaiAboveStateMachineEdge(SL, T2), new ThaiAboveStateMachineEdge(NOP, T1), new ThaiAboveStateMachineEdge(SDL
+                , T2)}, new ThaiAboveStateMachineEdge[]{new ThaiAboveStateMachineEdge(NOP, T3), new ThaiAboveStateMachineEdge(NOP
+                , T2), new ThaiAboveStateMachineEdge(SL, T3)}, new ThaiAboveStateMachineEdge[]{new ThaiAboveStateMachineEdge(NOP
+                , T3), new ThaiAboveStateMachineEdge(NOP, T3), new ThaiAboveStateMachineEdge(NOP, T3)}};
         
-        private static readonly int[] THAI_BELOW_START_STATE = new int[]{0, 0, 
-                1, 2, 2};
+        private static readonly int[] THAI_BELOW_START_STATE = new int[]{B0, B0, 
+                B1, B2, B2};
         
         /// <summary>
         /// Same layout as the above-mark machine; an action of 4 here means the preceding
         /// consonant, not the mark, is replaced.
         /// </summary>
         private static readonly ThaiBelowStateMachineEdge[][] THAI_BELOW_STATE_MACHINE = new ThaiBelowStateMachineEdge[][]{new ThaiBelowStateMachineEdge[]{new ThaiBelowStateMachineEdge(
-                0, 0), new ThaiBelowStateMachineEdge(0, 2), new ThaiBelowStateMachineEdge(0, 0)}, new ThaiBelowStateMachineEdge[]{new 
-                ThaiBelowStateMachineEdge(0, 1), new ThaiBelowStateMachineEdge(4, 2), new ThaiBelowStateMachineEdge(0
-                , 1)}, new ThaiBelowStateMachineEdge[]{new ThaiBelowStateMachineEdge(0, 2), new ThaiBelowStateMachineEdge(1
-                , 2), new ThaiBelowStateMachineEdge(0, 2)}};
+                NOP, B0), new ThaiBelowStateMachineEdge(NOP, B2), new ThaiBelowStateMachineEdge(NOP, B0)}, new ThaiBelowStateMachineEdge[]{new 
+                ThaiBelowStateMachineEdge(NOP, B1), new ThaiBelowStateMachineEdge(RD, B2), new ThaiBelowStateMachineEdge(NOP
+                , B1)}, new ThaiBelowStateMachineEdge[]{new ThaiBelowStateMachineEdge(NOP, B2), new ThaiBelowStateMachineEdge(SD
+                , B2), new ThaiBelowStateMachineEdge(NOP, B2)}};
         
         /// <summary>
         /// Returns the whole line as one cluster; no splitting happens, so callers always get
@@ -84,31 +89,31 @@ namespace iText.Typography.Ordering.Thai {
         private static void DoThaiPuaShaping(ThaiCluster cluster, TrueTypeFont font) {
             // Before the first consonant both machines start in the "no consonant" state at index
             // 4.
-            int thai_above_start_state = ThaiShaper.THAI_ABOVE_START_STATE[4];
-            int thai_below_start_state = ThaiShaper.THAI_BELOW_START_STATE[4];
+            int aboveState = ThaiShaper.THAI_ABOVE_START_STATE[NOT_CONSONANT];
+            int belowState = ThaiShaper.THAI_BELOW_START_STATE[NOT_CONSONANT];
             int cstart = cluster.GetStart();
             for (int g = cluster.GetStart(); g < cluster.GetEnd(); g++) {
                 int type = GetMarkType(cluster.Get(g).GetUnicode());
                 switch (type) {
-                    case 3: {
+                    case NOT_MARK: {
                         int consonantType = GetConsonantType(cluster.Get(g).GetUnicode());
-                        thai_above_start_state = ThaiShaper.THAI_ABOVE_START_STATE[consonantType];
-                        thai_below_start_state = ThaiShaper.THAI_BELOW_START_STATE[consonantType];
+                        aboveState = ThaiShaper.THAI_ABOVE_START_STATE[consonantType];
+                        belowState = ThaiShaper.THAI_BELOW_START_STATE[consonantType];
                         cstart = g;
                         break;
                     }
 
                     default: {
-                        ThaiAboveStateMachineEdge aboveEdge = ThaiShaper.THAI_ABOVE_STATE_MACHINE[thai_above_start_state][type];
-                        ThaiBelowStateMachineEdge belowEdge = ThaiShaper.THAI_BELOW_STATE_MACHINE[thai_below_start_state][type];
-                        thai_above_start_state = aboveEdge.GetNextState();
-                        thai_below_start_state = belowEdge.GetNextState();
+                        ThaiAboveStateMachineEdge aboveEdge = ThaiShaper.THAI_ABOVE_STATE_MACHINE[aboveState][type];
+                        ThaiBelowStateMachineEdge belowEdge = ThaiShaper.THAI_BELOW_STATE_MACHINE[belowState][type];
+                        aboveState = aboveEdge.GetNextState();
+                        belowState = belowEdge.GetNextState();
                         // The above-mark action wins whenever it is non-zero; the below-mark
                         // action is used only otherwise.
                         int action = aboveEdge.GetAction() != 0 ? aboveEdge.GetAction() : belowEdge.GetAction();
-                        // Action 4 reshapes the consonant at cstart rather than the current mark,
+                        // RD reshapes the consonant at cstart rather than the current mark,
                         // e.g. removing a descender before a below mark.
-                        if (action == 4) {
+                        if (action == RD) {
                             // Actual text is recorded before substitution so the original code
                             // point survives text extraction; a glyph already inside a grouped
                             // range keeps that range.
@@ -137,20 +142,20 @@ namespace iText.Typography.Ordering.Thai {
         /// </summary>
         public static bool PreprocessThaiText(TrueTypeFont font, ThaiCluster cluster, bool foundScript) {
             bool modified = false;
-            int I = cluster.GetStart();
-            while (I < cluster.GetEnd()) {
-                int c = cluster.Get(I).GetUnicode();
+            int index = cluster.GetStart();
+            while (index < cluster.GetEnd()) {
+                int c = cluster.Get(index).GetUnicode();
                 if (!ThaiUtil.IsSaraAm(c)) {
-                    I++;
+                    index++;
                 } else {
                     modified = true;
                     Glyph nikhahit = font.GetGlyph(ThaiUtil.NikhahitFromSaraAm(c));
-                    cluster.Add(I, nikhahit);
+                    cluster.Add(index, nikhahit);
                     // Both new glyphs map back to the original Sara Am character for extraction.
-                    cluster.SetActualText(I, I + 2, cluster.ToUnicodeString(I + 1, I + 2));
-                    cluster.Set(I + 1, font.GetGlyph(ThaiUtil.SaraAAFromSaraAm(c)));
+                    cluster.SetActualText(index, index + 2, cluster.ToUnicodeString(index + 1, index + 2));
+                    cluster.Set(index + 1, font.GetGlyph(ThaiUtil.SaraAAFromSaraAm(c)));
                     cluster.SetEnd(cluster.GetEnd() + 1);
-                    int start = I + 2;
+                    int start = index + 2;
                     int i = start - 2;
                     // Scans back over the run of tone marks directly before the Nikhahit; stops at
                     // index 0.
@@ -183,40 +188,40 @@ namespace iText.Typography.Ordering.Thai {
         private static int ThaiPuaShape(int u, int action, FontProgram font) {
             ThaiPuaMapping[] mappings = null;
             switch (action) {
-                case 0:
+                case NOP:
                 default: {
                     return u;
                 }
 
-                case 1: {
+                case SD: {
                     mappings = ThaiShaper.SD_MAPPINGS;
                     break;
                 }
 
-                case 3: {
+                case SDL: {
                     mappings = ThaiShaper.SDL_MAPPINGS;
                     break;
                 }
 
-                case 2: {
+                case SL: {
                     mappings = ThaiShaper.SL_MAPPINGS;
                     break;
                 }
 
-                case 4: {
+                case RD: {
                     mappings = ThaiShaper.RD_MAPPINGS;
                     break;
                 }
             }
             for (int i = 0; i < mappings.Length; i++) {
                 if (mappings[i].u == u) {
-                    Glyph ignored = font.GetGlyph(mappings[i].winPua);
+                    Glyph winPuaGlyph = font.GetGlyph(mappings[i].winPua);
                     // Code 0 is the missing glyph, so it counts as absent.
-                    if (ignored != null && ignored.GetCode() > 0) {
+                    if (winPuaGlyph != null && winPuaGlyph.GetCode() > 0) {
                         return mappings[i].winPua;
                     }
-                    Glyph ignored1 = font.GetGlyph(mappings[i].macPua);
-                    if (ignored1 != null && ignored1.GetCode() > 0) {
+                    Glyph macPuaGlyph = font.GetGlyph(mappings[i].macPua);
+                    if (macPuaGlyph != null && macPuaGlyph.GetCode() > 0) {
                         return mappings[i].macPua;
                     }
                     break;
@@ -231,16 +236,16 @@ namespace iText.Typography.Ordering.Thai {
         /// </summary>
         private static int GetMarkType(int u) {
             if (u == 3633 || InRange(u, 3636, 3639) || u == 3655 || InRange(u, 3661, 3662)) {
-                return 0;
+                return AV;
             }
             if (InRange(u, 3640, 3642)) {
-                return 1;
+                return BV;
             }
             if (InRange(u, 3656, 3660)) {
                 // วรรณยุกต์
-                return 2;
+                return T;
             }
-            return 3;
+            return NOT_MARK;
         }
         
         /// <summary>
@@ -253,21 +258,21 @@ namespace iText.Typography.Ordering.Thai {
                 case 3613:
                 case 3615: {
                     // มีหางตกทั้งสามตัว
-                    return 1;
+                    return AC;
                 }
             }
             if (u == 3597 || u == 3600) {
                 // หางตกในฟอนต์ TH Sarabun
-                return 2;
+                return RC;
             }
             if (u == 3598 || u == 3599) {
                 // หางตกในฟอนต์อื่น ๆ เช่น TH SarabunPSK, TH Niramit AS, Cordia New (ไม่พบในฟอนต์ฟรี)
-                return 3;
+                return DC;
             }
             if (InRange(u, 3585, 3630)) {
-                return 0;
+                return NC;
             }
-            return 4;
+            return NOT_CONSONANT;
         }
         
         private static bool InRange(int u, int lo, int hi) {
