@@ -17,7 +17,7 @@ namespace iText.Typography.Shaping {
             IDictionary<String, IList<OpenTableLookup>> scriptFeatures) {
             // Every glyph must fall in some segment between two break positions, so 0 and the line
             // size are added as outer bounds.
-            IList<int> breaks = WordWrapper.GetPossibleBreaks(((Object) glyphLine).ToString());
+            IList<int> breaks = WordWrapper.GetPossibleBreaks(glyphLine.ToString());
             breaks.Insert(0, 0);
             if (!breaks.Contains(glyphLine.Size())) {
                 breaks.Add(glyphLine.Size());
