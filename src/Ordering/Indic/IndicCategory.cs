@@ -118,59 +118,59 @@ namespace iText.Typography.Ordering.Indic
         public static String GetSyllableRegex()
         {
             //build categories
+            //consonant
             String consonant = GetCategoryRegexChar(OT_C).ToString();
 
-            //consonant
+            //vowel
             String vowel = GetCategoryRegexChar(OT_V).ToString();
 
-            //vowel
+            //number
             String number = GetCategoryRegexChar(OT_N).ToString();
 
-            //number
+            //halant
             String halant = GetCategoryRegexChar(OT_H).ToString();
 
-            //halant
+            //zero-width non joiner
             String zwnj = GetCategoryRegexChar(OT_ZWNJ).ToString();
 
-            //zero-width non joiner
+            //zero-width joiner
             String zwj = GetCategoryRegexChar(OT_ZWJ).ToString();
 
-            //zero-width joiner
+            //modifier vowel
             String modVowel = GetCategoryRegexChar(OT_M).ToString();
 
-            //modifier vowel
+            //stress mark
             String stressMark = GetCategoryRegexChar(OT_SM).ToString();
 
-            //stress mark
+            //vowel dependent
             String vowelDep = GetCategoryRegexChar(OT_VD).ToString();
 
-            //vowel dependent
+            //anusvara
             String anusvara = GetCategoryRegexChar(OT_A).ToString();
 
-            //anunsavara
+            //placeholder
             String placeHolder = GetCategoryRegexChar(OT_PLACEHOLDER).ToString();
 
-            //placeholder
+            //dotted circle
             String dottedCircle = GetCategoryRegexChar(OT_DOTTEDCIRCLE).ToString();
 
-            //dotted circle
             String raStub = GetCategoryRegexChar(OT_RS).ToString();
 
+            //coeng
             String coeng = GetCategoryRegexChar(OT_Coeng).ToString();
 
-            //coeng
+            //repha
             String repha = GetCategoryRegexChar(OT_Repha).ToString();
 
-            //repha
+            //Ra
             String ra = GetCategoryRegexChar(OT_Ra).ToString();
 
-            //Ra
+            //conjoiner
             String conjoiner = GetCategoryRegexChar(OT_CM).ToString();
 
-            //conjoiner
+            //symbolCM
             String symbolCM = GetCategoryRegexChar(OT_Symbol).ToString();
 
-            //symbolCM
             String specialCM = GetCategoryRegexChar(OT_CM2).ToString();
 
             //build groups
