@@ -133,15 +133,15 @@ namespace iText.Typography.Shaping {
                         var newGlyphsCodes = new int[decomposedGlyphCodes.Length];
                         bool allDecomposedGlyphsAreValid = true;
                         for (int j = 0; j < decomposedGlyphCodes.Length; j++) {
-                            Glyph type = font.GetGlyph(decomposedGlyphCodes[j]);
-                            if (type == null || type.GetCode() == 0) {
+                            Glyph decomposedGlyph = font.GetGlyph(decomposedGlyphCodes[j]);
+                            if (decomposedGlyph == null || decomposedGlyph.GetCode() == 0) {
                                 allDecomposedGlyphsAreValid = false;
                                 LOGGER.LogWarning(MessageFormatUtil.Format("Glyph for unicode {0} was not found in the font", decomposedGlyphCodes[j
                                     ]));
                                 break;
                             }
                             else {
-                                newGlyphsCodes[j] = type.GetCode();
+                                newGlyphsCodes[j] = decomposedGlyph.GetCode();
                             }
                         }
                         if (allDecomposedGlyphsAreValid) {

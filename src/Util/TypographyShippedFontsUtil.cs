@@ -42,8 +42,8 @@ namespace iText.Typography.Util {
         /// The resource stream is disposed after reading, whether or not reading succeeds.
         /// </summary>
         private static byte[] Process(String fullFontName) {
-            using (Stream @is = ResourceUtil.GetResourceStream(fullFontName)) {
-                return StreamUtil.InputStreamToArray(@is);
+            using (Stream stream = ResourceUtil.GetResourceStream(fullFontName)) {
+                return StreamUtil.InputStreamToArray(stream);
             }
         }
     }
